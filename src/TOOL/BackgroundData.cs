@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 
-using COLLADALoader;
 using D3D = Microsoft.DirectX.Direct3D;
 
 namespace TOOL

@@ -645,7 +645,7 @@ namespace TOOL
 		/// <param name="e">Key press event args.</param>
 		protected override void OnKeyPress( KeyPressEventArgs e )
 		{
-			if( (int)e.KeyChar == (int)Keys.Escape )
+			if( (int)e.KeyChar == (int)System.Windows.Forms.Keys.Escape )
 				Close();
 		}
 		#endregion
@@ -1021,7 +1021,7 @@ namespace TOOL
 			{
 				GEMLight tempLight = (GEMLight)tn.Tag;
 				
-				if (tempLight.baseLight.type == XmlLightType.Constant)
+				if (tempLight.baseLight.type == XmlLightType.Ambient)
 				{
 					Vector4 constantColor = new Vector4();
 					if (tn.Checked)
@@ -1198,7 +1198,7 @@ namespace TOOL
 				}
 
 				string vsProfile = ShaderLoader.GetVertexShaderProfile(d3dDevice);
-				int flags = 0;
+				ShaderFlags flags = 0;
 				ConstantTable vsConstantTable;
 				string vsCompileErrors;
 				GraphicsStream vsAssembly;

@@ -229,7 +229,7 @@ namespace TOOL
 				VertexBufferData vbData = (VertexBufferData)entry.Value;
 
 				VertexBuffer vb = vbData.vertexBuffer;
-				VertexDeclaration vd = vbData.vbDeclaration;
+				VertexElement[] vd = vbData.vbDeclaration;
 
 				#region Fill in point, normal, and binormal lists
 

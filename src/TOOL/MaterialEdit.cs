@@ -843,8 +843,8 @@ namespace TOOL
 
 						// Materials with an assembly pixel or vertex shader are not applied; an
 						// error is shown instead.
-						if(matNode.materialShader.pixelShaderType != XmlShaderType.Assembly && 
-							matNode.materialShader.vertexShaderType != XmlShaderType.Assembly)
+						if(matNode.materialShader.pixelShaderType != XmlShaderType.ASM && 
+							matNode.materialShader.vertexShaderType != XmlShaderType.ASM)
 						{
                             mainView.bIsEdited = true;
                             matNode.AddDefaultRenderStates();

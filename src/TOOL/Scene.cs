@@ -141,7 +141,7 @@ namespace TOOL
 			SetWVP();
 			
 			// set constants
-			if (DXWindow.currentRenderMode == mainView.RENDER_MODE.ePreview)
+			if (DXWindow.currentRenderMode == DXWindow.RenderMode.FixedFunctionPipeline)
 			{
 				// The inverse world matrix carries world-space camera and light values into the
 				// model space of the object being drawn.

@@ -237,9 +237,9 @@ namespace TOOL
 			{
 				GEMMesh gemMesh	= (GEMMesh)meshEntry.Value;
 
-				// Only meshes of the Original type are drawn; other mesh types in the list are
+				// Only meshes of the Basic type are drawn; other mesh types in the list are
 				// skipped.
-				if (gemMesh.meshType == XmlMeshType.Original)
+				if (gemMesh.meshType == XmlMeshType.Basic)
 				{
 					bool show			= false;
 					TreeNode meshNode	= null;
@@ -297,7 +297,7 @@ namespace TOOL
 								aState.SetRenderState();
 							}
 
-							if (DXWindow.currentRenderMode == DXWindow.RenderMode.FixedFunction)
+							if (DXWindow.currentRenderMode == DXWindow.RenderMode.FixedFunctionPipeline)
 							{
 								scene.SetConstants(gMat.baseMaterial);
 								// Fixed-function mode still drives the device through the ffp

@@ -39,7 +39,7 @@ namespace TOOL
 
 
 		//The compiled Shaders
-		private VertexShader VShader = null,PShader = null;
+		private VertexShader VShader = null; private PixelShader PShader = null;
 		//The shaders constants tables
 		private ConstantTable VSConstantTable = null,PSConstantTable = null;
 
@@ -153,7 +153,7 @@ namespace TOOL
 			VertexShaderFile = XDX20FileParser.MakeRelativePath(shaderFile);
 			VertexShaderEntryFunction = entryFunction;
 			// Any type string other than exactly "HLSL", including null, is treated as Assembly.
-			VertexShaderType = (type == "HLSL") ? XmlShaderType.HLSL : XmlShaderType.Assembly;
+			VertexShaderType = (type == "HLSL") ? XmlShaderType.HLSL : XmlShaderType.ASM;
 			VSConstantList = ParseShaderConstants(shaderFile, true);
 		}
 		///Add a pixel shader file
@@ -162,7 +162,7 @@ namespace TOOL
 			TargetPixelShader = target;
 			PixelShaderFile = XDX20FileParser.MakeRelativePath(shaderFile);
 			PixelShaderEntryFunction = entryFunction;
-			PixelShaderType = (type == "HLSL") ? XmlShaderType.HLSL : XmlShaderType.Assembly;
+			PixelShaderType = (type == "HLSL") ? XmlShaderType.HLSL : XmlShaderType.ASM;
 			PSConstantList = ParseShaderConstants(shaderFile, false);
 		}
 
@@ -239,7 +239,7 @@ namespace TOOL
 					VShader = new VertexShader(DXWindow.d3dDevice, stream);
 				}
 			}
-			else if (vertexShaderType == XmlShaderType.Assembly)
+			else if (vertexShaderType == XmlShaderType.ASM)
 			{
 				mainView.ErrorMessage("Scene Editor support for Assembly Shaders is Coming SOON!", "Error");
 				ShaderFlags flags = 0;
@@ -269,7 +269,7 @@ namespace TOOL
 					PShader = new PixelShader(DXWindow.d3dDevice, stream);
 				}
 			}
-			else if (pixelShaderType == XmlShaderType.Assembly)
+			else if (pixelShaderType == XmlShaderType.ASM)
 			{
 				mainView.ErrorMessage("Scene Editor support for Assembly Shaders is Coming SOON!", "Error");
 				ShaderFlags flags = 0;
@@ -493,11 +493,11 @@ namespace TOOL
 								        name = parsedLine[m];
 								        if (vertexShader)
 								        {
-								            VertexShaderType = (name == "HLSL") ? XmlShaderType.HLSL : XmlShaderType.Assembly;
+								            VertexShaderType = (name == "HLSL") ? XmlShaderType.HLSL : XmlShaderType.ASM;
 								        }
 								        else
 								        {
-								            PixelShaderType = (name == "HLSL") ? XmlShaderType.HLSL : XmlShaderType.Assembly;
+								            PixelShaderType = (name == "HLSL") ? XmlShaderType.HLSL : XmlShaderType.ASM;
 								        }
 								        break;
 								    }

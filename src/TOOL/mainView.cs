@@ -2456,7 +2456,7 @@ namespace TOOL
 					(!selected || child.Checked))
 				{
 					GEMMesh gemMesh = (GEMMesh)child.Tag;
-					if(gemMesh.meshType == GEMMeshType.TriangleMesh)
+					if(gemMesh.meshType == XmlMeshType.Basic)
 					{
 						TreeNode parent = child;
 						while(parent.Tag.GetType() != typeof(TOOLFrame))
