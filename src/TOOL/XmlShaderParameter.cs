@@ -44,6 +44,25 @@ namespace TOOL
 		public float MinClamp, MaxClamp;
 		private bool UseClamp;
 
+		/// <summary>
+		/// A name ending in '[' (how XmlShaderNode records an array constant) marks an array and
+		/// is kept without the '['. Values start with one element each until constDescription is set.
+		/// </summary>
+		public Parameter(string name, bool vsConstant) : this()
+		{
+			this.isArray = name.EndsWith("[");
+			this.name = isArray ? name.Substring(0, name.Length - 1) : name;
+			this.vsConstant = vsConstant;
+			this.fxHandle = EffectHandle.FromString(this.name);
+			this.comment = "";
+			this.color = new Color[1];
+			this.bValue = new bool[1];
+			this.vValue = new Vector4[1];
+			this.mValue = new Matrix[1];
+			this.TextureSource = "";
+			this.TextureResourceId = "";
+		}
+
 	    /// <summary>
 	    /// Nothing is uploaded until a ConstantDescription has been assigned, since only that sets
 	    /// isCompiledIn.
