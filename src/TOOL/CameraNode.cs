@@ -38,6 +38,21 @@ namespace TOOL {
         public CameraChangedHandler   OnCameraChanged;                
         #endregion
 
+        /// <summary>
+        /// Registers the camera under its id, as XmlLightNode does; an id already listed keeps
+        /// its earlier node.
+        /// </summary>
+        public XmlCameraNode( string cameraId ) {
+            CameraId = cameraId;
+            RefCount = 1;
+            if ( CameraList == null )
+                CameraList = new SortedList();
+            if ( !CameraList.Contains( cameraId ) )
+                CameraList.Add( cameraId, this );
+            Projection = XmlProjectionType.Perspective;
+            LocalTransform = Matrix.Identity;
+        }
+
         #region "SetFunctionColl"
         /// <summary>
         /// fov is taken as the vertical angle, and the horizontal one is fov*aspect. For example,
