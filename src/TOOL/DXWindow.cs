@@ -596,6 +596,25 @@ namespace TOOL
 
 		#region Constructor/Destructor/Form Handlers
 		/// <summary>
+		/// Opens the preview on the scene tree: registers its lights and cameras, builds the scene
+		/// and hosts the render panel that CreateDevice made. The background survives a reopen.
+		/// </summary>
+		public DXWindow(TreeView sceneGraph)
+		{
+			InitializeComponent();
+			sceneTree = sceneGraph;
+			Lights = new ArrayList();
+			Cameras = new ArrayList();
+			foreach (TreeNode t in sceneGraph.Nodes)
+				FindLightsAndCameras(t);
+			renderStateTable = new RenderStateTable();
+			if (backgroundData == null)
+				backgroundData = new BackgroundData();
+			ResetScene(sceneGraph);
+			Controls.Add(renderPanel);
+		}
+
+		/// <summary>
 		/// Form dispose method.  Disposes of the Direct3D device.
 		/// </summary>
 		protected override void Dispose( bool disposing )

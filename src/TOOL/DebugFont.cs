@@ -399,7 +399,7 @@ namespace TOOL{
 				DXWindow.d3dDevice.SamplerState[0].MagFilter  = TextureFilter.Linear;
 				DXWindow.d3dDevice.SamplerState[0].MinFilter  = TextureFilter.Linear;
 
-				// shaderConstant0 is never assigned here, so c0 is loaded with its zero default.
+				// shaderConstant0 is set by SetScreenRes.
 				DXWindow.d3dDevice.SetVertexShaderConstant(0, shaderConstant0);
 			}
 			++this.NestedBeginCount;
