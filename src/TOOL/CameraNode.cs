@@ -1,5 +1,4 @@
 using System;
-using System.Drawing.Drawing2D;
 using Microsoft.DirectX;
 using System.Collections;
 
@@ -38,6 +37,21 @@ namespace TOOL {
         public delegate void CameraChangedHandler( object cameraNode, CameraInfoEventArgs cameraInfo );
         public CameraChangedHandler   OnCameraChanged;                
         #endregion
+
+        /// <summary>
+        /// Registers the camera under its id, as XmlLightNode does; an id already listed keeps
+        /// its earlier node.
+        /// </summary>
+        public XmlCameraNode( string cameraId ) {
+            CameraId = cameraId;
+            RefCount = 1;
+            if ( CameraList == null )
+                CameraList = new SortedList();
+            if ( !CameraList.Contains( cameraId ) )
+                CameraList.Add( cameraId, this );
+            Projection = XmlProjectionType.Perspective;
+            LocalTransform = Matrix.Identity;
+        }
 
         #region "SetFunctionColl"
         /// <summary>

@@ -596,6 +596,25 @@ namespace TOOL
 
 		#region Constructor/Destructor/Form Handlers
 		/// <summary>
+		/// Opens the preview on the scene tree: registers its lights and cameras, builds the scene
+		/// and hosts the render panel that CreateDevice made. The background survives a reopen.
+		/// </summary>
+		public DXWindow(TreeView sceneGraph)
+		{
+			InitializeComponent();
+			sceneTree = sceneGraph;
+			Lights = new ArrayList();
+			Cameras = new ArrayList();
+			foreach (TreeNode t in sceneGraph.Nodes)
+				FindLightsAndCameras(t);
+			renderStateTable = new RenderStateTable();
+			if (backgroundData == null)
+				backgroundData = new BackgroundData();
+			ResetScene(sceneGraph);
+			Controls.Add(renderPanel);
+		}
+
+		/// <summary>
 		/// Form dispose method.  Disposes of the Direct3D device.
 		/// </summary>
 		protected override void Dispose( bool disposing )
@@ -645,7 +664,7 @@ namespace TOOL
 		/// <param name="e">Key press event args.</param>
 		protected override void OnKeyPress( KeyPressEventArgs e )
 		{
-			if( (int)e.KeyChar == (int)Keys.Escape )
+			if( (int)e.KeyChar == (int)System.Windows.Forms.Keys.Escape )
 				Close();
 		}
 		#endregion
@@ -1021,7 +1040,7 @@ namespace TOOL
 			{
 				GEMLight tempLight = (GEMLight)tn.Tag;
 				
-				if (tempLight.baseLight.type == XmlLightType.Constant)
+				if (tempLight.baseLight.type == XmlLightType.Ambient)
 				{
 					Vector4 constantColor = new Vector4();
 					if (tn.Checked)
@@ -1198,7 +1217,7 @@ namespace TOOL
 				}
 
 				string vsProfile = ShaderLoader.GetVertexShaderProfile(d3dDevice);
-				int flags = 0;
+				ShaderFlags flags = 0;
 				ConstantTable vsConstantTable;
 				string vsCompileErrors;
 				GraphicsStream vsAssembly;
