@@ -367,7 +367,7 @@ namespace TOOL
 			// directory, so it is set to BaseDirectory first. Later saves change it again.
 			Directory.SetCurrentDirectory(BaseDirectory);
 
-			System.Drawing.Image mTemp = System.Drawing.Image.FromFile("enginetextures\\strip.bmp");
+			System.Drawing.Image mTemp = System.Drawing.Image.FromFile("enginetextures/strip.bmp");
 			sceneViewImageList.ColorDepth = ColorDepth.Depth32Bit;
 			sceneViewImageList.ImageSize = new Size(16, 16);
 			// The strip is cut into 16x16 icons. Image indices used across this file rely on its
