@@ -81,8 +81,8 @@ namespace Microsoft.DirectX.Direct3D
 
 	public sealed class ShaderLoader
 	{
-		public static string GetVertexShaderProfile(Device device) { return "vs_3_0"; }
-		public static string GetPixelShaderProfile(Device device) { return "ps_3_0"; }
+		public static string GetVertexShaderProfile(Device device) { return "vs_2_0"; }
+		public static string GetPixelShaderProfile(Device device) { return "ps_2_0"; }
 
 		// HLSL: the entry point must be defined; the returned stream holds the preprocessed source.
 		public static GraphicsStream CompileShaderFromFile(string file, string function, Macro[] defines, Include includeFile,
