@@ -148,7 +148,7 @@ namespace Microsoft.DirectX.Direct3D
 			int caps2 = BitConverter.ToInt32(b, 112);
 			if ((pf & 0x4) != 0 || bits % 8 != 0 || bits == 0)
 				throw new DirectXException("Only uncompressed DDS files can be read");
-			if ((pf & 0x1) == 0) masks[3] = 0;
+			if ((pf & 0x3) == 0) masks[3] = 0; // no alpha pixels, not alpha-only
 			if ((pf & 0x20000) != 0) masks[1] = masks[2] = masks[0]; // luminance
 			int bpp = bits / 8, pos = 128;
 			LastWasCube = (caps2 & 0x200) != 0;
