@@ -250,7 +250,7 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			// Position | Diffuse | Texture1
 			public static readonly VertexFormats Format = (VertexFormats)0x142;
-			public float X, Y, Z;
+			float X, Y, Z;
 			public int Color;
 			public float Tu, Tv;
 			public void SetPosition(Vector3 v) { X = v.X; Y = v.Y; Z = v.Z; }
