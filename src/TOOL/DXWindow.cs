@@ -587,7 +587,7 @@ namespace TOOL
 			D3DDevice.DeviceLost += new System.EventHandler(d3dDevice_DeviceLost);
 
 			debugFont = new DebugFont();
-			debugFont.Create("enginefonts\\arial_16");
+			debugFont.Create("enginefonts/arial_16");
 			debugFont.SetScreenRes(640, 480);
 
 			return true;
