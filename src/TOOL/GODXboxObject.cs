@@ -173,8 +173,8 @@ namespace TOOL
          
 			// A trailing separator is added so that Split yields a final empty part, which the
 			// loop bound skips.
-			if (dir[dir.Length-1] != System.IO.Path.DirectorySeparatorChar)
-				dir = dir + System.IO.Path.DirectorySeparatorChar;
+			if (dir[dir.Length-1] != '\\')
+				dir = dir + '\\';
 
 			parts = dir.Split(separators);
 
@@ -213,7 +213,7 @@ namespace TOOL
 			{
 				// Copying the file failed, so make the directory that the file is suppose to go in and retry
 
-				String dir = Dst.Substring(0,Dst.LastIndexOf(System.IO.Path.DirectorySeparatorChar) ); 
+				String dir = Dst.Substring(0,Dst.LastIndexOf('\\') ); 
 
 				this.MakeDir(dir);
 				LastError = DmSendFileA(Src,Dst);
@@ -242,8 +242,8 @@ namespace TOOL
 			
 
 			// Make the destinations directory tree if it doesn't already exist
-			if (Dest[Dest.Length-1] != System.IO.Path.DirectorySeparatorChar)
-				Dest = Dest + System.IO.Path.DirectorySeparatorChar;
+			if (Dest[Dest.Length-1] != '\\')
+				Dest = Dest + '\\';
 			parts = Dest.Split(separators);
 			for ( Int16 index = 1; index < parts.Length-1; ++index)
 			{
