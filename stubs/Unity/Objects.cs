@@ -306,6 +306,7 @@ namespace UnityEngine
             get { return m_parent; }
             set
             {
+                if (ReferenceEquals(value, m_parent)) return;
                 Vector3 p = position, s = lossyScale;
                 Quaternion r = rotation;
                 GameObject g = gameObject;
@@ -399,7 +400,12 @@ namespace UnityEngine
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString(), false); }
         public static void LogWarning(object message) { Write("Warning: " + message, false); }
         public static void LogError(object message) { Write("Error: " + message, true); }
-        public static void LogException(Exception exception) { Write("Exception: " + exception.GetType().Name + ": " + exception.Message, true); }
+        public static void LogException(Exception exception)
+        {
+            string line = "Exception";
+            for (Exception e = exception; e != null; e = e.InnerException) line += ": " + e.GetType().Name + ": " + e.Message;
+            Write(line, true);
+        }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
         static void Write(string line, bool error)
