@@ -178,7 +178,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        internal T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<Component> found = new List<Component>();
             Collect(typeof(T), includeInactive, found);

@@ -1,4 +1,4 @@
-// Part of the Unity stand-in (the host editor): scenes, kept in memory by path; saving writes a placeholder file.
+// Part of the Unity stand-in (the host engine and its editor): scenes, kept in memory by path; saving writes a placeholder file.
 using System;
 using System.Collections.Generic;
 using System.IO;
