@@ -2,6 +2,7 @@ using System;
 using UnityEditor;
 using UnityEngine;
 using SceneEditor.Proxy;
+using SceneEditor.Proxy.Editor.Utils;
 
 namespace SceneEditor.Proxy.Editor
 {

@@ -73,7 +73,7 @@ namespace Telnefen.SceneEditor.Logic
                 try
                 {
                     // 获取WayPoint
-                    Type waypointType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.WayPoint");
+                    Type waypointType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.WayPoint");
                     // The true argument includes inactive objects, so disabled objects are
                     // exported too.
                     Component[] waypoints = root.GetComponentsInChildren(waypointType, true);
@@ -84,7 +84,7 @@ namespace Telnefen.SceneEditor.Logic
 
 
                     // 获取Trigger
-                    Type triggerType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.Trigger");
+                    Type triggerType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.Trigger");
                     Component[] triggers = root.GetComponentsInChildren(triggerType, true);
                     if (triggers.Length == 0)
                     {
@@ -92,7 +92,7 @@ namespace Telnefen.SceneEditor.Logic
                     }                    
 
                     // 获取NpcStub
-                    Type npcStubType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.NpcStub");
+                    Type npcStubType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.NpcStub");
                     Component[] npcStubs = root.GetComponentsInChildren(npcStubType, true);
                     if (npcStubs.Length == 0)
                     {
@@ -100,7 +100,7 @@ namespace Telnefen.SceneEditor.Logic
                     }
 
                     // 获取SpawnPoint
-                    Type spawnPointType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.SpawnPoint");
+                    Type spawnPointType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.SpawnPoint");
                     Component[] spawnPoints = root.GetComponentsInChildren(spawnPointType, true);
                     if (spawnPoints.Length == 0)
                     {
@@ -108,7 +108,7 @@ namespace Telnefen.SceneEditor.Logic
                     }
 
                     // 获取monsterStub
-                    Type monsterStubType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.MonsterStub");
+                    Type monsterStubType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.MonsterStub");
                     Component[] monsterStubs = root.GetComponentsInChildren(monsterStubType, true);
                     if (monsterStubs.Length == 0)
                     {
@@ -116,7 +116,7 @@ namespace Telnefen.SceneEditor.Logic
                     }
 
                     // 获取collectionStub
-                    Type collectionStubType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.CollectionStub");
+                    Type collectionStubType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.CollectionStub");
                     Component[] collectionStubs = root.GetComponentsInChildren(collectionStubType, true);
                     if (collectionStubs.Length == 0)
                     {
@@ -124,7 +124,7 @@ namespace Telnefen.SceneEditor.Logic
                     }
 
                     // 获取useableObjStub
-                    Type useableObjStubType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.UseableObjStub");
+                    Type useableObjStubType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.UseableObjStub");
                     Component[] useableObjStubs = root.GetComponentsInChildren(useableObjStubType, true);
                     if (useableObjStubs.Length == 0)
                     {
@@ -133,7 +133,7 @@ namespace Telnefen.SceneEditor.Logic
 
 
                     // 获取DynamicBlocker
-                    Type dynamicBlockerType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.DynamicBlocker");
+                    Type dynamicBlockerType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.DynamicBlocker");
                     Component[] dynamicBlockers = root.GetComponentsInChildren(dynamicBlockerType, true);
                     if (dynamicBlockers.Length == 0)
                     {
@@ -142,7 +142,7 @@ namespace Telnefen.SceneEditor.Logic
 
 
                     // 获取Sound
-                    Type soundType = ProxyUtils.GetType("SceneEditor.Proxy.Plugin.SoundStub");
+                    Type soundType = ProxyUtils.GetType("SceneEditor.Proxy.Editor.SoundStub");
                     Component[] sounds = root.GetComponentsInChildren(soundType, true);
                     if (sounds.Length == 0)
                     {

@@ -1,0 +1,32 @@
+using System;
+
+namespace SceneEditor.Proxy.Editor
+{
+    /// <summary>
+    /// Marks a Trigger field holding a message id; true for the in message, false for the out one.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TriggerMessageIdAttribute : Attribute
+    {
+        public readonly bool isIn;
+
+        public TriggerMessageIdAttribute(bool isIn)
+        {
+            this.isIn = isIn;
+        }
+    }
+
+    /// <summary>
+    /// Marks a Trigger field holding the argument format of the in (true) or out (false) message.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TriggerMessageFormat : Attribute
+    {
+        public readonly bool isIn;
+
+        public TriggerMessageFormat(bool isIn)
+        {
+            this.isIn = isIn;
+        }
+    }
+}
