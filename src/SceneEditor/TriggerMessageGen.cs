@@ -8,11 +8,11 @@ namespace SceneEditor.Proxy.Editor.Utils
 {
     /// <summary>
     /// Reads the trigger message lists of the server and the client from their definition files
-    /// (TriggerMessage/*.xml beside the editor assembly).
+    /// (TriggerMessage/*.xml, copied beside the program that loads the editor).
     /// </summary>
     public class TriggerMessageGen
     {
-        static readonly string cfgPath = Path.Combine(Path.GetDirectoryName(typeof(TriggerMessageGen).Assembly.Location), "TriggerMessage");
+        static readonly string cfgPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TriggerMessage");
         public static string serverFilePathName = Path.Combine(cfgPath, "TriggerMessage_Server.xml");
         public static string clientFilePathName = Path.Combine(cfgPath, "TriggerMessage_Client.xml");
 

@@ -199,7 +199,7 @@ namespace SceneEditor.Proxy.Editor
 
             m_direction = quat.y;
 
-            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32));
+            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32)).Trim(new char[1]);
             m_id = r.ReadInt32();
             // A zero or negative count reads no neighbour ids.
             neightborNum = r.ReadInt32();
@@ -289,7 +289,7 @@ namespace SceneEditor.Proxy.Editor
             m_pos = Read_Vector3(r);
             this.axis = this.Read_Vector3(r);
             this.angle = r.ReadSingle();
-            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32));
+            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32)).Trim(new char[1]);
             m_id = r.ReadInt32();
 
 
@@ -346,7 +346,7 @@ namespace SceneEditor.Proxy.Editor
             m_pos = Read_Vector3(r);
             this.axis = this.Read_Vector3(r);
             this.angle = r.ReadSingle();
-            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32));
+            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32)).Trim(new char[1]);
             m_id = r.ReadInt32();
             // Int16 on disk, unlike TriggerData's Int32 volume type.
             m_volumeType = (TriggerVolume.VolumeType)r.ReadInt16();

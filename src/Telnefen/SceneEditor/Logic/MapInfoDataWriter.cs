@@ -240,6 +240,9 @@ namespace Telnefen.SceneEditor.Logic
                     // 写入wayPoint
                     infoHeader.numWaypoint = waypoints.Length;
                     infoHeader.wayPointDataOffset = (int)writer.BaseStream.Position;
+                    // Ids first: each record holds its neighbours' ids.
+                    for (int i = 0; i < waypoints.Length; ++i)
+                        new SceneObjectProxy(waypoints[i]).setId(i);
                     for (int i = 0; i < waypoints.Length; ++i)
                     {
                         Component waypoint = waypoints[i];
