@@ -140,7 +140,7 @@ namespace UnityEngine
 
         // Awake and OnEnable run at once for edit-mode scripts, as in the editor.
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        internal Component AddComponent(Type type)
+        public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
@@ -158,6 +158,12 @@ namespace UnityEngine
             foreach (Component c in m_components)
                 if (c is T) return (T)(object)c;
             return default(T);
+        }
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in m_components)
+                if (type.IsInstanceOfType(c)) return c;
+            return null;
         }
 
         public T[] GetComponents<T>()

@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Security;
 using UnityEngine;
 using UnityEditor;
 using UnityEditor.SceneManagement;
@@ -46,9 +49,19 @@ namespace Telnefen.SceneEditor.Logic
         {
             EditorWindow.GetWindow<MainForm>("SceneEditor");
             FindRoots();
-            string dataDir = Path.GetDirectoryName(typeof(SceneEditorSystem).Assembly.Location);
-            DeclareMapsetting.Load(Path.Combine(dataDir, "DeclareMapsetting.xml"));
-            CollectionStub.collectionInfos = LoadCollectionInfos(Path.Combine(dataDir, "CollectionInfos.txt"));
+            DeclareMapsetting.CacheData = new Dictionary<int, DeclareMapsetting>();
+            foreach (SecurityElement e in LoadCfg("DeclareMapsetting.xml"))
+            {
+                DeclareMapsetting map = new DeclareMapsetting();
+                map.LevelName = e.Attribute("LevelName");
+                map.CamDefaultYaw = float.Parse(e.Attribute("CamDefaultYaw"), CultureInfo.InvariantCulture);
+                DeclareMapsetting.CacheData[int.Parse(e.Attribute("Id"))] = map;
+            }
+            CollectionStub.collectionInfos = new Dictionary<int, string>();
+            foreach (SecurityElement e in LoadCfg("CollectionInfos.xml"))
+            {
+                CollectionStub.collectionInfos[int.Parse(e.Attribute("Id"))] = e.Attribute("Name") + "_" + e.Attribute("ModelId");
+            }
             m_reflushFileList = true;
         }
 
@@ -85,18 +98,28 @@ namespace Telnefen.SceneEditor.Logic
         /// </summary>
         public void ExportScene()
         {
-            string suffix = CurrentSuffix();
+            string suffix = ExportSuffix();
             if (ExportOneScene())
             {
                 m_newSuffix = string.Empty;
                 ReflushFileList();
-                m_suffixIndex = Math.Max(0, m_suffixList.IndexOf(suffix ?? string.Empty));
+                m_suffixIndex = m_suffixList.IndexOf(suffix);
             }
         }
 
         public bool ExportOneScene()
         {
-            return Export(CurrentSuffix());
+            return Export(ExportSuffix());
+        }
+
+        string ExportSuffix()
+        {
+            return string.IsNullOrEmpty(m_newSuffix) ? ChosenSuffix() : m_newSuffix;
+        }
+
+        string ChosenSuffix()
+        {
+            return m_suffixList.Count > 0 ? m_suffixList[m_suffixIndex] : string.Empty;
         }
 
         public void ExportAllScenes()
@@ -175,10 +198,6 @@ namespace Telnefen.SceneEditor.Logic
                     return;
                 }
             }
-            // The fixed-size name fields come back padded with '\0'.
-            foreach (WayPointData d in body.mapWayPoints) d.m_name = d.m_name.TrimEnd('\0');
-            foreach (DynamicBlockerData d in body.mapDynamicBlockers) d.m_name = d.m_name.TrimEnd('\0');
-            foreach (SoundData d in body.mapSounds) d.m_name = d.m_name.TrimEnd('\0');
             GameObject root = EditRoot();
             TriggerPlanData.LoadTriggerData(root, body.mapTriggers);
             TriggerPlanData.LoadDynamicBlockerData(root, body.mapDynamicBlockers);
@@ -192,7 +211,7 @@ namespace Telnefen.SceneEditor.Logic
         /// </summary>
         public void ReflushFileList()
         {
-            string chosen = m_suffixList.Count > 0 ? m_suffixList[Math.Min(m_suffixIndex, m_suffixList.Count - 1)] : string.Empty;
+            string chosen = ChosenSuffix();
             string scene = MapFileUtils.GetCurrentSceneName();
             m_suffixList.Clear();
             foreach (string file in MapFileUtils.GetFileList(Defines.OutputClientPathName, null, false))
@@ -225,7 +244,7 @@ namespace Telnefen.SceneEditor.Logic
             {
                 return string.Empty;
             }
-            string suffix = m_suffixList[Math.Min(m_suffixIndex, m_suffixList.Count - 1)];
+            string suffix = ChosenSuffix();
             string name = MapFileUtils.GetCurrentSceneName();
             if (suffix.Length > 0)
             {
@@ -323,25 +342,26 @@ namespace Telnefen.SceneEditor.Logic
 
         void FindRoots()
         {
-            Root = GameObject.Find(Defines.SceneNodeName) ?? new GameObject(Defines.SceneNodeName);
-            ServerRoot = GameObject.Find(Defines.ServerSceneNodeName) ?? new GameObject(Defines.ServerSceneNodeName);
+            Root = GameObject.Find(Defines.SceneNodeName);
+            if (Root == null)
+            {
+                Root = new GameObject(Defines.SceneNodeName);
+            }
+            ServerRoot = GameObject.Find(Defines.ServerSceneNodeName);
+            if (ServerRoot == null)
+            {
+                ServerRoot = new GameObject(Defines.ServerSceneNodeName);
+            }
         }
 
         /// <summary>
-        /// Reads "id name_modelId" lines.
+        /// The entries of a config file shipped in Cfg beside the program.
         /// </summary>
-        static Dictionary<int, string> LoadCollectionInfos(string file)
+        static ArrayList LoadCfg(string fileName)
         {
-            Dictionary<int, string> infos = new Dictionary<int, string>();
-            foreach (string line in File.ReadAllLines(file))
-            {
-                string[] parts = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 2)
-                {
-                    infos[int.Parse(parts[0])] = parts[1];
-                }
-            }
-            return infos;
+            SecurityParser sp = new SecurityParser();
+            sp.LoadXml(File.ReadAllText(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cfg"), fileName)));
+            return sp.ToXml().Children ?? new ArrayList();
         }
     }
 }
