@@ -160,12 +160,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_components)
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
 
         public T[] GetComponents<T>()
         {
