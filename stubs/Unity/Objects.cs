@@ -13,8 +13,8 @@ namespace UnityEngine
 
         public string name
         {
-            get { Component c = this as Component; return c != null ? c.gameObject.m_name : m_name; }
-            set { Component c = this as Component; if (c != null) c.gameObject.m_name = value; else m_name = value; }
+            get { Component c = this as Component; return (object)c != null ? c.gameObject.m_name : m_name; }
+            set { Component c = this as Component; if ((object)c != null) c.gameObject.m_name = value; else m_name = value; }
         }
 
         // Destroyed objects, and objects of a scene that is not open, compare equal to null.
@@ -28,15 +28,13 @@ namespace UnityEngine
             return a && b ? ReferenceEquals(x, y) : a == b;
         }
         public static bool operator !=(Object x, Object y) { return !(x == y); }
-        public override bool Equals(object o) { return this == o as Object; }
-        public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
         // A copy of a whole GameObject hierarchy (components' fields copied shallowly), put in the open scene.
         public static Object Instantiate(Object original)
         {
             GameObject g = original as GameObject;
-            if (g == null)
+            if ((object)g == null)
             {
                 Component c = (Component)original;
                 GameObject copy = (GameObject)Instantiate(c.gameObject);
@@ -134,7 +132,7 @@ namespace UnityEngine
         public bool activeSelf { get { return m_active; } }
         public bool activeInHierarchy
         {
-            get { return m_active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return m_active && ((object)transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
         public void SetActive(bool value) { m_active = value; }
 
@@ -214,13 +212,13 @@ namespace UnityEngine
             ct.m_localRotation = t.m_localRotation;
             ct.m_localScale = t.m_localScale;
             ct.m_parent = parent;
-            if (parent != null) parent.m_children.Add(ct);
+            if ((object)parent != null) parent.m_children.Add(ct);
             for (int i = 1; i < m_components.Count; i++)
             {
                 Component k = (Component)m_components[i].ShallowCopy();
                 k.m_gameObject = c;
                 MonoBehaviour b = k as MonoBehaviour;
-                if (b != null) b.m_started = false;
+                if ((object)b != null) b.m_started = false;
                 c.m_components.Add(k);
             }
             foreach (Transform child in t.m_children)
@@ -234,7 +232,7 @@ namespace UnityEngine
             Transform t = transform;
             for (int i = t.m_children.Count - 1; i >= 0; i--) t.m_children[i].gameObject.OnDestroyed();
             for (int i = m_components.Count - 1; i > 0; i--) m_components[i].OnDestroyed();
-            if (t.m_parent != null) t.m_parent.m_children.Remove(t);
+            if ((object)t.m_parent != null) t.m_parent.m_children.Remove(t);
             else if (m_scene != null) m_scene.roots.Remove(this);
             t.m_destroyed = true;
             m_destroyed = true;
@@ -299,7 +297,7 @@ namespace UnityEngine
         internal Quaternion m_localRotation = Quaternion.identity;
         internal Vector3 m_localScale = Vector3.one;
 
-        internal Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
+        internal Transform root { get { Transform t = this; while ((object)t.m_parent != null) t = t.m_parent; return t; } }
 
         // Keeps the world position, rotation and scale, as the engine does.
         public Transform parent
@@ -312,10 +310,10 @@ namespace UnityEngine
                 Quaternion r = rotation;
                 GameObject g = gameObject;
                 SceneData scene = g.sceneData;
-                if (m_parent != null) m_parent.m_children.Remove(this);
+                if ((object)m_parent != null) m_parent.m_children.Remove(this);
                 else if (scene != null) scene.roots.Remove(g);
                 m_parent = value;
-                if (value != null)
+                if ((object)value != null)
                 {
                     value.m_children.Add(this);
                     g.m_scene = null;
@@ -327,7 +325,7 @@ namespace UnityEngine
                 }
                 position = p;
                 rotation = r;
-                Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+                Vector3 ps = (object)value == null ? Vector3.one : value.lossyScale;
                 m_localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
             }
         }
@@ -342,18 +340,18 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-        internal Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
+        internal Vector3 lossyScale { get { return (object)m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
 
         public Vector3 position
         {
-            get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
-            set { m_localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
+            get { return (object)m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
+            set { m_localPosition = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return m_parent == null ? m_localRotation : Quaternion.Mul(m_parent.rotation, m_localRotation); }
-            set { m_localRotation = m_parent == null ? value : Quaternion.Mul(Quaternion.Inverse(m_parent.rotation), value); }
+            get { return (object)m_parent == null ? m_localRotation : Quaternion.Mul(m_parent.rotation, m_localRotation); }
+            set { m_localRotation = (object)m_parent == null ? value : Quaternion.Mul(Quaternion.Inverse(m_parent.rotation), value); }
         }
 
         // Degrees, applied about z, x, then y.
@@ -368,12 +366,12 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 position)
         {
             Vector3 p = m_localPosition + Quaternion.Rotate(m_localRotation, Vector3.Scale(m_localScale, position));
-            return m_parent == null ? p : m_parent.TransformPoint(p);
+            return (object)m_parent == null ? p : m_parent.TransformPoint(p);
         }
 
         internal Vector3 InverseTransformPoint(Vector3 position)
         {
-            Vector3 p = m_parent == null ? position : m_parent.InverseTransformPoint(position);
+            Vector3 p = (object)m_parent == null ? position : m_parent.InverseTransformPoint(position);
             p = Quaternion.Rotate(Quaternion.Inverse(m_localRotation), p - m_localPosition);
             return new Vector3(p.x / m_localScale.x, p.y / m_localScale.y, p.z / m_localScale.z);
         }
