@@ -276,7 +276,7 @@ namespace Telnefen.SceneEditor.Logic
                     paths += " \"" + path + "\"";
                 }
             }
-            if (paths.Length == 0 || !RunSvn("add --force --parents" + paths))
+            if (paths.Length == 0 || !RunSvn("add --force" + paths))
             {
                 return;
             }
