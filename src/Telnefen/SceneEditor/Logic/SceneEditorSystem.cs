@@ -311,6 +311,7 @@ namespace Telnefen.SceneEditor.Logic
         {
             string scene = MapFileUtils.GetCurrentSceneName();
             string xml = Defines.OutputClientPathName + "/Minimap/" + MapInfoConstDefine.WorldMapDataFileName;
+            // MinimapGen.Save updates the index only when the file exists.
             if (!File.Exists(xml))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(xml));
@@ -318,17 +319,11 @@ namespace Telnefen.SceneEditor.Logic
             }
             Directory.CreateDirectory(Defines.MiniMapOutPath);
             GameObject go = new GameObject("MiniMapCamera");
-            try
-            {
-                MinimapGen gen = new MinimapGen();
-                gen.m_textureHeight = size;
-                gen.ResetCamera(go.AddComponent<Camera>());
-                gen.Save(Defines.MiniMapOutPath + "/" + scene + ".jpg", scene);
-            }
-            finally
-            {
-                UnityEngine.Object.DestroyImmediate(go);
-            }
+            MinimapGen gen = new MinimapGen();
+            gen.m_textureHeight = size;
+            gen.ResetCamera(go.AddComponent<Camera>());
+            gen.Save(Defines.MiniMapOutPath + "/" + scene + ".jpg", scene);
+            UnityEngine.Object.DestroyImmediate(go);
         }
 
         GameObject EditRoot()
