@@ -153,12 +153,7 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (Component c in m_components)
-                if (c is T) return (T)(object)c;
-            return default(T);
-        }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type)
         {
             foreach (Component c in m_components)
@@ -183,7 +178,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        internal T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<Component> found = new List<Component>();
             Collect(typeof(T), includeInactive, found);
@@ -312,6 +307,7 @@ namespace UnityEngine
             get { return m_parent; }
             set
             {
+                if (ReferenceEquals(value, m_parent)) return;
                 Vector3 p = position, s = lossyScale;
                 Quaternion r = rotation;
                 GameObject g = gameObject;
@@ -405,7 +401,12 @@ namespace UnityEngine
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString(), false); }
         public static void LogWarning(object message) { Write("Warning: " + message, false); }
         public static void LogError(object message) { Write("Error: " + message, true); }
-        public static void LogException(Exception exception) { Write("Exception: " + exception.GetType().Name + ": " + exception.Message, true); }
+        public static void LogException(Exception exception)
+        {
+            string line = "Exception";
+            for (Exception e = exception; e != null; e = e.InnerException) line += ": " + e.GetType().Name + ": " + e.Message;
+            Write(line, true);
+        }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
         static void Write(string line, bool error)
