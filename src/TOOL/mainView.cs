@@ -367,7 +367,7 @@ namespace TOOL
 			// directory, so it is set to BaseDirectory first. Later saves change it again.
 			Directory.SetCurrentDirectory(BaseDirectory);
 
-			System.Drawing.Image mTemp = System.Drawing.Image.FromFile("enginetextures\\strip.bmp");
+			System.Drawing.Image mTemp = System.Drawing.Image.FromFile("enginetextures/strip.bmp");
 			sceneViewImageList.ColorDepth = ColorDepth.Depth32Bit;
 			sceneViewImageList.ImageSize = new Size(16, 16);
 			// The strip is cut into 16x16 icons. Image indices used across this file rely on its
@@ -2456,7 +2456,7 @@ namespace TOOL
 					(!selected || child.Checked))
 				{
 					GEMMesh gemMesh = (GEMMesh)child.Tag;
-					if(gemMesh.meshType == GEMMeshType.TriangleMesh)
+					if(gemMesh.meshType == XmlMeshType.Basic)
 					{
 						TreeNode parent = child;
 						while(parent.Tag.GetType() != typeof(TOOLFrame))
