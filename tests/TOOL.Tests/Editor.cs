@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using TOOL;
+
+/// <summary>
+/// Test helper: one main window for the whole run, built as mainView.Main builds it, and its
+/// handlers called as the menus, buttons and tree call them.
+/// </summary>
+static class Editor
+{
+	const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+	public static readonly string Repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
+	static mainView view;
+
+	public static mainView View
+	{
+		get
+		{
+			if (view == null)
+			{
+				mainView.BaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+				mainView.MediaDirectory = Path.Combine(Repo, "stubs/xdk/source/runtime/graphics/media");
+				view = new mainView();
+				view.Show();
+			}
+			return view;
+		}
+	}
+
+	public static object Call(object target, string method, params object[] args)
+	{
+		return target.GetType().GetMethod(method, Any).Invoke(target, args);
+	}
+
+	/// <summary>Runs a menu item's or button's Click handler.</summary>
+	public static void Click(string handler)
+	{
+		Call(View, handler, View, EventArgs.Empty);
+	}
+
+	public static T Get<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, Any).GetValue(target);
+	}
+}
