@@ -28,6 +28,8 @@ namespace TOOL
 		public XDX15FileParser( string fileName, TreeNode addNode, TreeNode root )
 		{
 			xdxFileName = fileName;
+			// The shader and texture paths below are relative to the scene file's folder.
+			Directory.SetCurrentDirectory( Path.GetDirectoryName( Path.GetFullPath( fileName ) ) );
 			xmlReader = new XmlDocument();
 			// With no resolver, the document does not fetch external DTDs or entities while
 			// loading.
@@ -235,8 +237,8 @@ namespace TOOL
 							break;
 						if( File.Exists( mediaTarget ) )
 							break;
-						// The relative source path resolves against the process's current
-						// directory, not the scene file's directory.
+						// The relative source path resolves against the scene file's folder,
+						// which the constructor made the current directory.
 						FileInfo tempFile = new FileInfo( tNode.Filename );
 						tempFile.CopyTo( mediaTarget, true );
 						break;

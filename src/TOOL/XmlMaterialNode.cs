@@ -551,6 +551,8 @@ namespace TOOL
 				// parse.
 				param.MaxClamp = Convert.ToSingle(maxClamp);
 				param.MinClamp = Convert.ToSingle(minClamp);
+				MaterialParameters.Remove(shaderConstant);
+				MaterialParameters.Add(shaderConstant, param);
 			}
 		}
 		public void SetParameter(string shaderConstant, float floatValue)

@@ -4463,7 +4463,7 @@ namespace TOOL
 		/// </summary>
 		public static TreeNode FindMeshNode(TreeNode Node)
 		{
-			if(Node.Tag.GetType() == typeof(GEMMesh))
+			if(Node.Tag is GEMMesh)
 			{
 				return Node;
 			}
