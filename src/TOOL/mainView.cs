@@ -2481,8 +2481,7 @@ namespace TOOL
 		}
 
 		/// <summary>
-		/// Yes saves through Save As and then resets; No resets; Cancel keeps the scene. The
-		/// material edit panel is collapsed in every case.
+		/// Yes saves through Save As and then resets; No resets; Cancel keeps the scene as it is.
 		/// </summary>
 		private void menuFileNewScene_Click(object sender, System.EventArgs e)
 		{
@@ -2497,6 +2496,7 @@ namespace TOOL
 					// reset the tool
 					ResetTool(false);
 				}
+				else return;
 			}
 			else
 			{
@@ -2717,12 +2717,12 @@ namespace TOOL
 		/// </summary>
 		private void menuFileSave_Click(object sender, System.EventArgs e)
 		{
-			IsEdited = false;
 			if(strDefaultFilename == null || strDefaultFilename == "")
 			{
 				menuFileSaveAsScene_Click(sender, e);
 				return;
 			}
+			IsEdited = false;
 
 			menuHelpBar.Text = "Saving...";
 			Cursor.Current = Cursors.WaitCursor;
@@ -2739,16 +2739,16 @@ namespace TOOL
 
 		/// <summary>
 		/// Remembers the chosen file and shows it in the title after the first '-'. A cancelled
-		/// dialog changes nothing except the edited flag.
+		/// dialog changes nothing.
 		/// </summary>
 		private void menuFileSaveAsScene_Click(object sender, System.EventArgs e)
 		{
-			IsEdited = false;
 			if(save3DFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				string fileName = save3DFileDialog.FileName;
 				if(fileName.Length != 0)
 				{
+					IsEdited = false;
 					menuHelpBar.Text = "Saving...";
 					Cursor.Current = Cursors.WaitCursor;
 

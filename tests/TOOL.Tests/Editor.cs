@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -43,5 +44,47 @@ static class Editor
 	public static T Get<T>(object target, string field)
 	{
 		return (T)target.GetType().GetField(field, Any).GetValue(target);
+	}
+
+	static readonly Queue<string[]> answers = new Queue<string[]>();
+	static Timer timer;
+
+	/// <summary>
+	/// Answers the coming modal dialogs in turn, as a user would: types file (if given) into a
+	/// file dialog's name box, then clicks the button labelled button.
+	/// </summary>
+	public static void Answer(string button, string file = null)
+	{
+		answers.Enqueue(new string[] { button, file });
+		if(timer != null)
+			return;
+		timer = new Timer();
+		timer.Interval = 100;
+		timer.Tick += delegate
+		{
+			foreach(Form form in Application.OpenForms)
+			{
+				if(!form.Modal || !form.Visible)
+					continue;
+				string[] answer = answers.Dequeue();
+				if(answers.Count == 0)
+				{
+					timer.Dispose();
+					timer = null;
+				}
+				foreach(Control c in form.Controls)
+				{
+					if(answer[1] != null && c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+						c.Text = answer[1];
+				}
+				foreach(Control c in form.Controls)
+				{
+					if(c is Button && c.Text == answer[0])
+						((Button)c).PerformClick();
+				}
+				return;
+			}
+		};
+		timer.Start();
 	}
 }

@@ -11,7 +11,7 @@ using Xunit;
 public class XDX20FileParserTests
 {
 	// One triangle with positions and packed colours, one pass with a red diffuse material.
-	const string Xdx = @"<XDX version=""1.7"">
+	internal const string Xdx = @"<XDX version=""1.7"">
   <frame id=""box"" value=""1 0 0 0 0 1 0 0 0 0 1 0 0 0 0 1"">
     <model id=""box""><pass><material id=""red""/><stream vertexBuffer=""vb""/>
       <draw indexBuffer=""ib"" primitive=""TRIANGLELIST"" start=""0"" count=""3""/>

@@ -1,0 +1,177 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.DirectX;
+using TOOL;
+using Xunit;
+
+/// <summary>The File menu, New Child from File and the material Browse button, run through their handlers.</summary>
+public class FileJobsTests
+{
+	readonly string dir = Path.Combine(Path.GetTempPath(), "filejobs" + Guid.NewGuid().ToString("N"));
+	readonly string xdx;
+
+	public FileJobsTests()
+	{
+		Directory.CreateDirectory(dir);
+		xdx = Path.Combine(dir, "small.xdx");
+		File.WriteAllText(xdx, XDX20FileParserTests.Xdx);
+		mainView.bIsEdited = false;
+		Editor.Click("menuFileNewScene_Click");
+	}
+
+	static mainView View { get { return Editor.View; } }
+
+	/// <summary>Runs a handler whose next modal dialog is answered with button (and file).</summary>
+	static void Run(string handler, string button, string file = null)
+	{
+		Editor.Answer(button, file);
+		Editor.Click(handler);
+	}
+
+	/// <summary>The tree's names, e.g. "Root(Default,Default)".</summary>
+	static string Names(TreeNode node)
+	{
+		string s = node.Text;
+		for(int i = 0; i < node.Nodes.Count; i++)
+			s += (i == 0 ? "(" : ",") + Names(node.Nodes[i]) + (i == node.Nodes.Count - 1 ? ")" : "");
+		return s;
+	}
+
+	const string Imported = "Root(Default,Default,small(box(box0(box1(red)),sun)))";
+
+	[Fact]
+	public void NewSceneOnAnEditedSceneCancelKeepsYesSavesNoDiscards()
+	{
+		Run("menuFileOpenScene_Click", "Open", xdx);
+		mainView.bIsEdited = true;
+
+		Run("menuFileNewScene_Click", "Cancel");
+		Assert.Equal(Imported, Names(View.rootNode));
+		Assert.True(mainView.bIsEdited);
+
+		string file = Path.Combine(dir, "kept.xedx");
+		Editor.Answer("Yes");
+		Run("menuFileNewScene_Click", "Save", file);
+		Assert.Equal("Root(Default,Default)", Names(View.rootNode));
+		Assert.False(mainView.bIsEdited);
+
+		Run("menuFileOpenScene_Click", "Open", file);
+		Assert.Equal(Imported, Names(View.rootNode));
+		mainView.bIsEdited = true;
+		Run("menuFileNewScene_Click", "No");
+		Assert.Equal("Root(Default,Default)", Names(View.rootNode));
+	}
+
+	[Fact]
+	public void ClosingAnEditedSceneAsksToSave()
+	{
+		mainView.bIsEdited = true;
+		CancelEventArgs e = new CancelEventArgs();
+		Editor.Answer("Cancel");
+		Editor.Call(View, "OnClosing", e);
+		Assert.True(e.Cancel);
+
+		e = new CancelEventArgs();
+		Editor.Answer("No");
+		Editor.Call(View, "OnClosing", e);
+		Assert.False(e.Cancel);
+	}
+
+	[Fact]
+	public void SaveAsShowsTheFileInTheTitleAndSaveWritesItAgain()
+	{
+		mainView.bIsEdited = true;
+		Run("menuFileSaveAsScene_Click", "Cancel");
+		Assert.True(mainView.bIsEdited);
+		string file = Path.Combine(dir, "scene.xedx");
+		Run("menuFileSaveAsScene_Click", "Save", file);
+		Assert.False(mainView.bIsEdited);
+		Assert.EndsWith(" - " + file, View.Text);
+		Assert.True(File.Exists(file));
+
+		File.Delete(file);
+		mainView.bIsEdited = true;
+		Editor.Click("menuFileSave_Click");
+		Assert.True(File.Exists(file));
+	}
+
+	[Fact]
+	public void OpenImportsAnXdxAndBringsBackASavedScene()
+	{
+		Run("menuFileOpenScene_Click", "Open", xdx);
+		Assert.Equal(Imported, Names(View.rootNode));
+		TOOLFrame frame = (TOOLFrame)View.rootNode.Nodes[2].Nodes[0].Tag;
+		frame.position = new Vector3(1, 2, 3);
+		((GEMLight)View.rootNode.Nodes[1].Tag).baseLight.lightColor = System.Drawing.Color.Blue;
+		string file = Path.Combine(dir, "scene.xedx");
+		Run("menuFileSaveAsScene_Click", "Save", file);
+		Editor.Click("menuFileNewScene_Click");
+
+		Run("menuFileOpenScene_Click", "Open", file);
+		Assert.Equal(Imported, Names(View.rootNode));
+		Assert.EndsWith(" - " + file, View.Text);
+		Assert.Equal(new Vector3(1, 2, 3), ((TOOLFrame)View.rootNode.Nodes[2].Nodes[0].Tag).position);
+		Assert.Equal(System.Drawing.Color.Blue.ToArgb(), ((GEMLight)View.rootNode.Nodes[1].Tag).baseLight.lightColor.ToArgb());
+		Assert.Equal(2, DXWindow.lights.Count);
+		Assert.Single(DXWindow.cameras);
+	}
+
+	[Fact]
+	public void NewChildFromFileFrameLoadsUnderTheSelectedNode()
+	{
+		Run("menuFileOpenScene_Click", "Open", xdx);
+		string file = Path.Combine(dir, "scene.xedx");
+		Run("menuFileSaveAsScene_Click", "Save", file);
+		Editor.Click("menuFileNewScene_Click");
+		TreeView tree = Editor.Get<TreeView>(View, "sceneGraphTree");
+
+		tree.SelectedNode = View.rootNode.Nodes[1];
+		Run("menuActionNewChildFileFrame_Click", "Open", file);
+		Run("menuActionNewChildFileFrame_Click", "Open", xdx);
+		// Names the scene has already are numbered.
+		Assert.Equal("Root(Default,Default(Root(Default1,Default1,small(box(box0(box1(red)),sun))),small(box1(box01(box11(red)),sun1))))",
+			Names(View.rootNode));
+		Assert.Equal(4, DXWindow.lights.Count);
+		Assert.True(mainView.bIsEdited);
+	}
+
+	[Fact]
+	public void NewChildFromFileMeshGoesIntoTheSelectedModel()
+	{
+		Run("menuFileOpenScene_Click", "Open", xdx);
+		TreeView tree = Editor.Get<TreeView>(View, "sceneGraphTree");
+		TreeNode model = View.rootNode.Nodes[2].Nodes[0].Nodes[0];
+		tree.SelectedNode = model;
+
+		Run("menuActionNewChildFileMesh_Click", "Open", xdx);
+		Assert.Equal(2, model.Nodes.Count);
+		Assert.Equal(2, ((TOOLModel)model.Tag).meshes.Count);
+	}
+
+	[Fact]
+	public void BrowseLoadsABaseMaterialIntoTheSelectedSubset()
+	{
+		Run("menuFileOpenScene_Click", "Open", xdx);
+		string shaders = Path.Combine(mainView.MediaDirectory, "ubershader");
+		string xml = Path.Combine(dir, "gold.xml");
+		File.WriteAllText(xml, @"<XEDX version=""2.0"">
+  <shader id=""ubershader""><vertexShader file=""" + shaders + @".vsh"" entry=""vs_main"" target=""vs_2_0"" type=""HLSL""/>
+    <pixelShader file=""" + shaders + @".psh"" entry=""ps_main"" target=""ps_2_0"" type=""HLSL""/></shader>
+  <material id=""Gold"" instanced=""False"" shader=""ubershader"">
+    <parameter name=""cSpecularExponent"" class=""Scalar"" type=""Float"" rows=""1"" columns=""1"" value=""40""/>
+  </material>
+</XEDX>");
+		Editor.Get<TreeView>(View, "sceneGraphTree").SelectedNode = View.rootNode.Nodes[2].Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+		Control panel = Editor.Get<Panel>(View, "panelMaterialEdit");
+		Button browse = (Button)panel.Controls[0].Controls.Find("buttonShaderBrowse", true)[0];
+
+		Editor.Answer("Open", xml);
+		browse.PerformClick();
+		XmlMaterialNode red = (XmlMaterialNode)XmlMaterialNode.InstanceMaterialList["red"];
+		Assert.Equal("Gold", red.baseMaterialId);
+		Assert.Equal(40f, ((Parameter)red.materialParameters["cSpecularExponent"]).fValue);
+		Assert.True(mainView.bIsEdited);
+	}
+}
