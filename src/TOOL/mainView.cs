@@ -2778,6 +2778,8 @@ namespace TOOL
 				if(result == DialogResult.Yes) menuFileSaveAsScene_Click(this, e);
 
 				if(result == DialogResult.Cancel) return;
+				// Application.Exit closes the form, and OnClosing is not to ask again.
+				IsEdited = false;
 			}
 
 			Application.Exit();
