@@ -2579,7 +2579,7 @@ namespace TOOL
 							int pos = Text.IndexOf("-");
 							if(pos != -1)
 							{
-								Text = Text.Substring(0, pos);
+								Text = Text.Substring(0, pos - 1);
 							}
 							Text = Text + " - " + strDefaultFilename;
 
@@ -2752,6 +2752,9 @@ namespace TOOL
 					menuHelpBar.Text = "Saving...";
 					Cursor.Current = Cursors.WaitCursor;
 
+					string dir = Path.GetDirectoryName(fileName);
+					Directory.SetCurrentDirectory(dir);
+
 					XDX20FileParser newParser = new XDX20FileParser();
 					newParser.Save(fileName, sceneGraphTree.Nodes[0]);
 
@@ -2759,7 +2762,7 @@ namespace TOOL
 					int pos = Text.IndexOf("-");
 					if(pos != -1)
 					{
-						Text = Text.Substring(0, pos);
+						Text = Text.Substring(0, pos - 1);
 					}
 					Text = Text + " - " + strDefaultFilename;
 

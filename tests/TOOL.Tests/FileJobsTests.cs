@@ -85,10 +85,11 @@ public class FileJobsTests
 		mainView.bIsEdited = true;
 		Run("menuFileSaveAsScene_Click", "Cancel");
 		Assert.True(mainView.bIsEdited);
+		Run("menuFileSaveAsScene_Click", "Save", Path.Combine(dir, "first.xedx"));
 		string file = Path.Combine(dir, "scene.xedx");
 		Run("menuFileSaveAsScene_Click", "Save", file);
 		Assert.False(mainView.bIsEdited);
-		Assert.EndsWith(" - " + file, View.Text);
+		Assert.Equal("Scene Editor - " + file, View.Text);
 		Assert.True(File.Exists(file));
 
 		File.Delete(file);
@@ -111,7 +112,9 @@ public class FileJobsTests
 
 		Run("menuFileOpenScene_Click", "Open", file);
 		Assert.Equal(Imported, Names(View.rootNode));
-		Assert.EndsWith(" - " + file, View.Text);
+		Assert.Equal("Scene Editor - " + file, View.Text);
+		XmlMaterialNode red = (XmlMaterialNode)XmlMaterialNode.InstanceMaterialList["red"];
+		Assert.Equal(System.Drawing.Color.Red.ToArgb(), red.GetColor("cDiffuseMaterial").ToArgb());
 		Assert.Equal(new Vector3(1, 2, 3), ((TOOLFrame)View.rootNode.Nodes[2].Nodes[0].Tag).position);
 		Assert.Equal(System.Drawing.Color.Blue.ToArgb(), ((GEMLight)View.rootNode.Nodes[1].Tag).baseLight.lightColor.ToArgb());
 		Assert.Equal(2, DXWindow.lights.Count);
