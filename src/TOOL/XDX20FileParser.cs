@@ -735,6 +735,9 @@ namespace TOOL
 			foreach(XmlElement m in e.SelectNodes("mesh"))
 			{
 				string baseId = (string)meshIds[m.GetAttribute("base")];
+				// A mesh node named after its renamed mesh follows the new id.
+				if(m.GetAttribute("id") == m.GetAttribute("base"))
+					m.SetAttribute("id", baseId);
 				GEMMesh mesh = new GEMMesh(m.GetAttribute("id"), baseId);
 				mesh.meshType = (XmlMeshType)ToEnum(typeof(XmlMeshType), m.GetAttribute("type"));
 				mesh.normalsRequested = m.GetAttribute("normals") == "True";

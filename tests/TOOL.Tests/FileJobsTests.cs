@@ -144,13 +144,15 @@ public class FileJobsTests
 	public void NewChildFromFileMeshGoesIntoTheSelectedModel()
 	{
 		Run("menuFileOpenScene_Click", "Open", xdx);
-		TreeView tree = Editor.Get<TreeView>(View, "sceneGraphTree");
+		string file = Path.Combine(dir, "scene.xedx");
+		Run("menuFileSaveAsScene_Click", "Save", file);
 		TreeNode model = View.rootNode.Nodes[2].Nodes[0].Nodes[0];
-		tree.SelectedNode = model;
+		Editor.Get<TreeView>(View, "sceneGraphTree").SelectedNode = model;
 
+		Run("menuActionNewChildFileMesh_Click", "Open", file);
 		Run("menuActionNewChildFileMesh_Click", "Open", xdx);
-		Assert.Equal(2, model.Nodes.Count);
-		Assert.Equal(2, ((TOOLModel)model.Tag).meshes.Count);
+		Assert.Equal("box0(box1(red),box11(red),box111(red))", Names(model));
+		Assert.Equal(3, ((TOOLModel)model.Tag).meshes.Count);
 	}
 
 	[Fact]

@@ -158,10 +158,10 @@ public class XDX20FileParserTests
 		Assert.Single(DXWindow.cameras);
 		Editor.Call(view, "Render");
 
-		// New Child from File > Mesh takes the first mesh of a file loaded beside the scene.
+		// New Child from File > Mesh takes the first mesh of a file loaded beside the scene, named as its renamed mesh.
 		TreeNode loose = new TreeNode();
 		Assert.True(new XDX20FileParser().Load(file, loose));
-		Assert.Equal("box1", mainView.FindMeshNode(loose).Text);
+		Assert.Equal("box11", mainView.FindMeshNode(loose).Text);
 		view.ResetTool(false);
 	}
 
