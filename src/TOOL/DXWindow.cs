@@ -322,7 +322,7 @@ namespace TOOL
 		public static bool ffpPerfMode
 		{
 			get { return FFPPerfMode; }
-			set { FFPPerfMode = value; }
+			set { FFPPerfMode = value; FFPLightingChanged = true; }
 		}
 		
 		/// <summary>

@@ -2962,7 +2962,7 @@ namespace TOOL
 			Vector3 vUp = new Vector3(0.0f, -1.0f, 0.0f);
 			Vector3 vEye = new Vector3(0.0f, 0.0f, 0.0f);
 			Vector3 vAt = new Vector3(0.0f, 0.0f, 1.0f);
-			D3DWindow.SetCameraView(vEye, vUp, vAt);
+			D3DWindow.SetCameraView(vAt, vEye, vUp);
 		}
 
 		private void menuViewZoomActiveObj_Click(object sender, System.EventArgs e)
@@ -2978,7 +2978,7 @@ namespace TOOL
 					TreeNode meshNode = sceneGraphTree.SelectedNode.Parent;
 					while(meshNode != null && meshNode.Tag.GetType() != typeof(GEMMesh))
 					{
-						meshNode = sceneGraphTree.SelectedNode.Parent;
+						meshNode = meshNode.Parent;
 					}
 					vNew = ((GEMMesh)meshNode.Tag).baseMesh.boundingSphere.center;
 					distance = ((GEMMesh)meshNode.Tag).baseMesh.boundingSphere.radius;
