@@ -722,7 +722,7 @@ namespace TOOL
 			if (tempCamera != null)
 			{
 				mainView.bIsEdited = true;
-				Vector3 vFrom = new Vector3(0.0f, 0.0f, 10.0f);
+				Vector3 vFrom = tempCamera.baseCamera.vAt + new Vector3(0.0f, 0.0f, 10.0f);
 				Vector3 vAt = tempCamera.baseCamera.vAt;
 				Vector3 vWorldUp = new Vector3(0.0f, 1.0f, 0.0f);
 				tempCamera.baseCamera.SetCameraDirection(vFrom, vAt, vWorldUp);
@@ -749,7 +749,7 @@ namespace TOOL
 			if (tempCamera != null)
 			{
 				mainView.bIsEdited = true;
-				Vector3 vFrom = new Vector3(0.0f, 0.0f, -10.0f);
+				Vector3 vFrom = tempCamera.baseCamera.vAt + new Vector3(0.0f, 0.0f, -10.0f);
 				Vector3 vAt = tempCamera.baseCamera.vAt;
 				Vector3 vWorldUp = new Vector3(0.0f, 1.0f, 0.0f);
 				tempCamera.baseCamera.SetCameraDirection(vFrom, vAt, vWorldUp);
@@ -775,7 +775,7 @@ namespace TOOL
 			if (tempCamera != null)
 			{
 				mainView.bIsEdited = true;
-				Vector3 vFrom = new Vector3(0.0f, -10.0f, 0.0f);
+				Vector3 vFrom = tempCamera.baseCamera.vAt + new Vector3(0.0f, -10.0f, 0.0f);
 				Vector3 vAt = tempCamera.baseCamera.vAt;
 				Vector3 vWorldUp = new Vector3(0.0f, 0.0f, 1.0f);
 				tempCamera.baseCamera.SetCameraDirection(vFrom, vAt, vWorldUp);
@@ -801,7 +801,7 @@ namespace TOOL
 			if (tempCamera != null)
 			{
 				mainView.bIsEdited = true;
-				Vector3 vFrom = new Vector3(0.0f, 10.0f, 0.0f);
+				Vector3 vFrom = tempCamera.baseCamera.vAt + new Vector3(0.0f, 10.0f, 0.0f);
 				Vector3 vAt = tempCamera.baseCamera.vAt;
 				Vector3 vWorldUp = new Vector3(0.0f, 0.0f, 1.0f);
 				tempCamera.baseCamera.SetCameraDirection(vFrom, vAt, vWorldUp);
@@ -827,7 +827,7 @@ namespace TOOL
 			if (tempCamera != null)
 			{
 				mainView.bIsEdited = true;
-				Vector3 vFrom = new Vector3(-10.0f, 0.0f, 0.0f);
+				Vector3 vFrom = tempCamera.baseCamera.vAt + new Vector3(-10.0f, 0.0f, 0.0f);
 				Vector3 vAt = tempCamera.baseCamera.vAt;
 				Vector3 vWorldUp = new Vector3(0.0f, 0.0f, 1.0f);
 				tempCamera.baseCamera.SetCameraDirection(vFrom, vAt, vWorldUp);
@@ -853,7 +853,7 @@ namespace TOOL
 			if (tempCamera != null)
 			{
 				mainView.bIsEdited = true;
-				Vector3 vFrom = new Vector3(10.0f, 0.0f, 0.0f);
+				Vector3 vFrom = tempCamera.baseCamera.vAt + new Vector3(10.0f, 0.0f, 0.0f);
 				Vector3 vAt = tempCamera.baseCamera.vAt;
 				Vector3 vWorldUp = new Vector3(0.0f, 0.0f, 1.0f);
 				tempCamera.baseCamera.SetCameraDirection(vFrom, vAt, vWorldUp);
@@ -879,7 +879,7 @@ namespace TOOL
 			if (tempCamera != null)
 			{
 				mainView.bIsEdited = true;
-				Vector3 vFrom = new Vector3(10.0f, -10.0f, 10.0f);
+				Vector3 vFrom = tempCamera.baseCamera.vAt + new Vector3(10.0f, -10.0f, 10.0f);
 				Vector3 vAt = tempCamera.baseCamera.vAt;
 				Vector3 vWorldUp = new Vector3(0.0f, 0.0f, 1.0f);
 				tempCamera.baseCamera.SetCameraDirection(vFrom, vAt, vWorldUp);
