@@ -4816,7 +4816,7 @@ namespace TOOL
 			targetMedia = targetDir + @"media\";
 			// Resource files are taken relative to the scene's folder. C:\scenes\a.xedx gives
 			// prefix C:\scenes\.
-			prefix = strDefaultFilename.Substring(0, strDefaultFilename.LastIndexOf(@"\") + 1);
+			prefix = strDefaultFilename.Substring(0, strDefaultFilename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 			targetFileName = "default.xedx";
 
 			if(XboxConsole.MakeDir(targetMedia) == false)
