@@ -41,7 +41,7 @@ public class ConsoleJobsTests
 		view.ResetTool(false);
 		// a texture and a shader beside the scene, registered as the .xdx import registers them
 		Directory.SetCurrentDirectory(dir);
-		File.Copy(Path.Combine(mainView.BaseDirectory, "enginetextures/white.bmp"), "wall.bmp");
+		File.Copy(Path.Combine(Editor.Repo, "src/TOOL/enginetextures/white.bmp"), "wall.bmp");
 		File.WriteAllText("wall.vsh", "float4 vs_main() : POSITION { return 0; }");
 		File.WriteAllText("wall.psh", "float4 ps_main() : COLOR { return 1; }");
 		TextureNode texture = new TextureNode();
