@@ -50,7 +50,6 @@ namespace TOOL {
             if ( !CameraList.Contains( cameraId ) )
                 CameraList.Add( cameraId, this );
             Projection = XmlProjectionType.Perspective;
-            Width = Height = 1.0f;
             LocalTransform = Matrix.Identity;
         }
 
