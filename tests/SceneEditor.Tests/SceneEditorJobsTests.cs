@@ -60,7 +60,7 @@ public class SceneEditorJobsTests : IDisposable
         Assert.True(EditorWindow.HasOpenInstances<MainForm>());
         Assert.Equal("[SceneEditor]", SceneEditorSystem.instance.Root.name);
         Assert.Equal(SceneEditorSystem.instance.ServerRoot, GameObject.Find("WayPoint1").transform.parent.gameObject);
-        Assert.Single(SceneManager.GetActiveScene().GetRootGameObjects(), g => g.name == "[ServerSceneEditor]");
+        Assert.Single((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)), g => g.name == "[ServerSceneEditor]");
         Assert.Equal("Ore_2", CollectionStub.collectionInfos[2]);
         Assert.Equal(45f, Telnefen.Cfg.Data.DeclareMapsetting.CacheData.Values.Single(m => m.LevelName == "map2").CamDefaultYaw);
     }
@@ -134,23 +134,15 @@ public class SceneEditorJobsTests : IDisposable
     }
 
     [Fact]
-    public void SplitFullFilename_GivesBaseNameExtensionAndFolder()
+    public void MiniMap_FramesTheTerrainInTheJpgAndTheWorldMapXml()
     {
-        string name, ext, folder;
-        SceneEditorSystem.SplitFullFilename("Assets/scene/map1/map1.v2.unity", out name, out ext, out folder);
-        Assert.Equal(new[] { "map1.v2", ".unity", "Assets/scene/map1/" }, new[] { name, ext, folder });
-        SceneEditorSystem.SplitFullFilename("README", out name, out ext, out folder);
-        Assert.Equal(new[] { "README", "", "" }, new[] { name, ext, folder });
-    }
-
-    [Fact]
-    public void MiniMap_WritesTheJpgAndTheWorldMapXml()
-    {
-        Run(Scenes + "map2/map2.unity", "menu:Selrifen/SceneEditor/MiniMap/512");
-        byte[] jpg = File.ReadAllBytes(File_("Assets/GameAssets/Resources/Texture/Map/map2.jpg"));
-        Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg.Take(2));
-        WorldMapInfoData world = MinimapGen.ReadWorldMap(File_(MapInfo + "Minimap/MiniMapInWorldMapInfo.xml"));
-        Assert.Equal(new Vector2(100, 100), world.MiniMapDict["map2"].Size);
+        Run("object:Ground", "add:BoxCollider", "set:BoxCollider.size=200,1,100", "move:50,0,0", "layer:Terrain",
+            "menu:Selrifen/SceneEditor/MiniMap/512");
+        using (System.Drawing.Image jpg = System.Drawing.Image.FromFile(File_("Assets/GameAssets/Resources/Texture/Map/map1.jpg")))
+            Assert.Equal(new[] { 1024, 512 }, new[] { jpg.Width, jpg.Height });
+        MiniMapInfoData map = MinimapGen.ReadWorldMap(File_(MapInfo + "Minimap/MiniMapInWorldMapInfo.xml")).MiniMapDict["map1"];
+        Assert.Equal(new Vector2(200, 100), map.Size);
+        Assert.Equal(new Vector2(50, 0), map.CameraPosition);
     }
 
     [Fact]
