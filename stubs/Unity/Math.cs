@@ -130,8 +130,6 @@ namespace UnityEngine
             m.m02 = f.x; m.m12 = f.y; m.m22 = f.z;
             return m.ToRotation();
         }
-
-        public override string ToString() { return string.Format("({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w); }
     }
 
     public struct Matrix4x4
@@ -194,9 +192,9 @@ namespace UnityEngine
         Vector3 m_center, m_extents;
         public Bounds(Vector3 center, Vector3 size) { m_center = center; m_extents = size * 0.5f; }
 
-        public Vector3 center { get { return m_center; } set { m_center = value; } }
-        public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
-        public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
+        public Vector3 center { get { return m_center; } }
+        public Vector3 extents { get { return m_extents; } }
+        public Vector3 size { get { return m_extents * 2f; } }
         // Setting one corner keeps the other.
         public Vector3 min { get { return m_center - m_extents; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return m_center + m_extents; } set { SetMinMax(min, value); } }

@@ -33,13 +33,7 @@ namespace UnityEngine
         // A copy of a whole GameObject hierarchy (components' fields copied shallowly), put in the open scene.
         public static Object Instantiate(Object original)
         {
-            GameObject g = original as GameObject;
-            if ((object)g == null)
-            {
-                Component c = (Component)original;
-                GameObject copy = (GameObject)Instantiate(c.gameObject);
-                return copy.m_components[c.gameObject.m_components.IndexOf(c)];
-            }
+            GameObject g = (GameObject)original;
             GameObject clone = g.CloneTree(null);
             clone.m_name = g.m_name + "(Clone)";
             clone.m_scene = SceneManager.s_active;
@@ -55,15 +49,13 @@ namespace UnityEngine
         }
         internal virtual void OnDestroyed() { m_destroyed = true; }
 
-        // The active objects (or their components) of the open scene, in an array of the asked type.
+        // The active objects of the open scene, in an array of the asked type.
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
             foreach (GameObject g in SceneManager.s_active.All(false))
             {
                 if (type.IsInstanceOfType(g)) found.Add(g);
-                foreach (Component c in g.m_components)
-                    if (type.IsInstanceOfType(c)) found.Add(c);
             }
             Object[] result = (Object[])Array.CreateInstance(type, found.Count);
             found.CopyTo(result);
@@ -129,8 +121,8 @@ namespace UnityEngine
             }
         }
 
-        public bool activeSelf { get { return m_active; } }
-        public bool activeInHierarchy
+        internal bool activeSelf { get { return m_active; } }
+        internal bool activeInHierarchy
         {
             get { return m_active && ((object)transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
@@ -176,7 +168,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        internal T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<Component> found = new List<Component>();
             Collect(typeof(T), includeInactive, found);
@@ -267,11 +259,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        bool m_enabled = true;
-        public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -393,11 +381,10 @@ namespace UnityEngine
         }
     }
 
-    // Printed to the console (when HostInput.echo) and kept in HostInput.log.
+    // Printed to the console.
     public class Debug
     {
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString(), false); }
-        public static void LogWarning(object message) { Write("Warning: " + message, false); }
         public static void LogError(object message) { Write("Error: " + message, true); }
         public static void LogException(Exception exception)
         {
@@ -409,8 +396,7 @@ namespace UnityEngine
 
         static void Write(string line, bool error)
         {
-            UnityEditor.HostInput.log.Add(line);
-            if (UnityEditor.HostInput.echo) (error ? Console.Error : Console.Out).WriteLine(line);
+            (error ? Console.Error : Console.Out).WriteLine(line);
         }
     }
 }

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        bool m_enabled = true;
-        public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public bool isTrigger { get; set; }
         // World-space axis-aligned bounds.
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -59,12 +57,11 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public class Physics
     {
-        // Nearest enabled collider (by its world bounds) of an active object in the masked layers, within maxDistance.
+        // Nearest collider (by its world bounds) of an active object in the masked layers, within maxDistance.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
@@ -74,13 +71,11 @@ namespace UnityEngine
                 if ((1 << g.layer & layerMask) == 0) continue;
                 foreach (Collider c in g.GetComponents<Collider>())
                 {
-                    if (!c.enabled) continue;
                     float t = c.bounds.Hit(ray.origin, ray.direction);
                     if (t < 0 || t > maxDistance || t >= best) continue;
                     best = t;
                     hitInfo.collider = c;
                     hitInfo.point = ray.origin + ray.direction * t;
-                    hitInfo.distance = t;
                 }
             }
             return hitInfo.collider != null;

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { SolidColor = 2 }
     public enum TextureFormat { RGB24 = 3 }
 
     public class Camera : Behaviour
@@ -20,8 +20,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
+        internal int width { get; set; }
+        internal int height { get; set; }
     }
 
     public class RenderTexture : Texture

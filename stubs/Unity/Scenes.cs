@@ -35,7 +35,6 @@ namespace UnityEngine.SceneManagement
         public string path { get { return m_data.path; } }
         // The file name without folder and extension; empty for a scene never saved.
         public string name { get { return Path.GetFileNameWithoutExtension(m_data.path); } }
-        public GameObject[] GetRootGameObjects() { return m_data.roots.ToArray(); }
     }
 
     public class SceneManager
@@ -48,7 +47,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEditor.SceneManagement
 {
-    public enum NewSceneSetup { EmptyScene, DefaultGameObjects }
+    public enum NewSceneSetup { EmptyScene }
 
     // Opening another scene leaves the previous one in memory (its objects compare equal to null until it is
     // opened again), so a scene comes back as it was left.
@@ -72,7 +71,6 @@ namespace UnityEditor.SceneManagement
         public static Scene NewScene(NewSceneSetup setup)
         {
             s_active = new SceneData("");
-            if (setup == NewSceneSetup.DefaultGameObjects) new GameObject("Main Camera").AddComponent<Camera>();
             return GetActiveScene();
         }
 
