@@ -19,7 +19,7 @@ namespace SceneEditor
             /// </summary>
             public void LoadModel()
             {
-                string path = string.Format("Prefab/Collection/c_{0:D3}", modelId);
+                string path = string.Format("Prefab/Monster/m_{0:D3}", modelId);
                 LoadPrefab(path);
             }
 

@@ -204,10 +204,10 @@ public class SceneEditorJobsTests : IDisposable
     [Fact]
     public void CollectionInspector_IdFieldAndButtonsPickTheCollection()
     {
-        Run("prefab:Prefab/Collection/c_002", "click:CollectionStub", "type:ID=2", "inspect");
+        Run("prefab:Prefab/Monster/m_002", "click:CollectionStub", "type:ID=2", "inspect");
         CollectionStub stub = GameObject.Find("CollectionStub1").GetComponent<CollectionStub>();
         Assert.Equal("Ore", stub.m_name);
-        Assert.Equal("c_002(Clone)", stub.transform.GetChild(0).name);
+        Assert.Equal("m_002(Clone)", stub.transform.GetChild(0).name);
         Host("select:CollectionStub1", "type:ID=7", "inspect:1 : Herb");
         Assert.Equal(1, stub.m_id);
         Assert.Equal("Herb", stub.m_name);
