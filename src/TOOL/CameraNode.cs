@@ -51,6 +51,8 @@ namespace TOOL {
                 CameraList.Add( cameraId, this );
             Projection = XmlProjectionType.Perspective;
             LocalTransform = Matrix.Identity;
+            // The orthographic size starts at 1, the camera panel's smallest width and height.
+            Width = Height = 1.0f;
         }
 
         #region "SetFunctionColl"

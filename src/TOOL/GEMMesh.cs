@@ -279,7 +279,7 @@ namespace TOOL
 			ushort[] indexBuffer = new ushort[count];
 			// This reads count 16-bit indices directly from the locked stream. The caller must
 			// keep the buffer locked while it runs.
-			ushort *pInd = (ushort *)ibStream.InternalData.ToInt32();
+			ushort *pInd = (ushort *)ibStream.InternalData.ToPointer();
 
 			int i;
 			for (i=0; i<count; i++)
@@ -701,7 +701,7 @@ namespace TOOL
 
 			unsafe
 			{
-				ushort *pind = (ushort *)indexPtr.InternalData.ToInt32();
+				ushort *pind = (ushort *)indexPtr.InternalData.ToPointer();
 
 				VertexBufferData vbd = (VertexBufferData)shadowMesh.baseMesh.vertexBuffers.GetByIndex(0);
 

@@ -56,8 +56,8 @@ namespace TOOL
 			// Assumes the path has an extension; with no "." LastIndexOf gives -1 and Substring
 			// throws.
 			int length		= objectPath.LastIndexOf(".");
-			// With no backslash this gives -1, and the increment below makes the name start at 0.
-			int tempIndex	= objectPath.LastIndexOf("\\");
+			// With no separator this gives -1, and the increment below makes the name start at 0.
+			int tempIndex	= objectPath.LastIndexOfAny(new char[] { '\\', '/' });
 			tempIndex++;
 
 			if (objectPath.Substring(length) == ".x")
