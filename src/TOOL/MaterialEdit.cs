@@ -761,7 +761,7 @@ namespace TOOL
 						{
 							// Object and bool parameters show their bool value in the label. The
 							// array form shows the element count instead of a value.
-							name = parameter.name + " (" + parameter.type + ") = " + parameter.bValue.ToString();
+							name = parameter.name + " (" + parameter.type + ") = " + parameter.bValue[0].ToString();
 							if(isArray == true)
 							{
 								name = parameter.name + "[" + parameter.constDescription.Elements.ToString() + "]" + " (" + parameter.type + ")";

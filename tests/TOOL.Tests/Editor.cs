@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -43,5 +44,38 @@ static class Editor
 	public static T Get<T>(object target, string field)
 	{
 		return (T)target.GetType().GetField(field, Any).GetValue(target);
+	}
+
+	/// <summary>
+	/// Runs action and answers OK to each modal box it opens (a colour dialog with the colour
+	/// given, as its OK button does). Returns the boxes' captions.
+	/// </summary>
+	public static List<string> Answer(Action action, System.Drawing.Color colour = default(System.Drawing.Color))
+	{
+		List<string> captions = new List<string>();
+		Timer timer = new Timer();
+		timer.Interval = 50;
+		timer.Tick += delegate
+		{
+			foreach (Form f in Application.OpenForms)
+				if (f.Modal)
+				{
+					captions.Add(f.Text);
+					FieldInfo owner = f.GetType().GetField("owner", Any);
+					ColorDialog dialog = owner == null ? null : owner.GetValue(f) as ColorDialog;
+					if (dialog == null)
+						f.DialogResult = DialogResult.OK;
+					else
+					{
+						Get<Panel>(dialog, "selectedColorPanel").BackColor = colour;
+						Get<Button>(dialog, "okButton").PerformClick();
+					}
+					break;
+				}
+		};
+		timer.Start();
+		try { action(); }
+		finally { timer.Dispose(); }
+		return captions;
 	}
 }

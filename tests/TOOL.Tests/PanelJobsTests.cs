@@ -1,0 +1,241 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using Microsoft.DirectX;
+using TOOL;
+using Xunit;
+
+/// <summary>Scene tree and property panel jobs, run through mainView's handlers and panels.</summary>
+public class PanelJobsTests
+{
+	static mainView View { get { return Editor.View; } }
+	static TreeView Tree { get { return Editor.Get<TreeView>(View, "sceneGraphTree"); } }
+	static Panel Info { get { return Editor.Get<Panel>(View, "panelSceneInfo"); } }
+
+	/// <summary>File > New Scene (after its prompt): Root with the Default camera and light.</summary>
+	static TreeNode NewScene()
+	{
+		Editor.Get<TabControl>(View, "mainTabControl").SelectedIndex = 0;
+		Editor.Call(View, "ResetTool", false);
+		return Tree.Nodes[0];
+	}
+
+	/// <summary>
+	/// Writes a box of 6 faces (or one open face) as an .xdx file beside a small ubershader, and
+	/// imports it as Action > New Child from File > Frame does; the file dialog makes the file's
+	/// folder current. Returns the frame the file holds.
+	/// </summary>
+	static TreeNode Import(string name, int faces)
+	{
+		Vector3[] n = { new Vector3(1, 0, 0), new Vector3(-1, 0, 0), new Vector3(0, 1, 0), new Vector3(0, -1, 0), new Vector3(0, 0, 1), new Vector3(0, 0, -1) };
+		StringBuilder v = new StringBuilder(), ix = new StringBuilder();
+		for (int f = 0; f < faces; f++)
+		{
+			Vector3 u = n[f].X != 0 ? new Vector3(0, 1, 0) : n[f].Y != 0 ? new Vector3(0, 0, 1) : new Vector3(1, 0, 0);
+			for (int k = 0; k < 4; k++)
+			{
+				float s = k == 1 || k == 2 ? 1 : -1, t = k >= 2 ? 1 : -1;
+				Vector3 p = n[f] + u * s + Vector3.Cross(n[f], u) * t;
+				v.AppendFormat("<v>{0} {1} {2} {3} {4} {5} {6} {7}</v>", p.X, p.Y, p.Z, n[f].X, n[f].Y, n[f].Z, (s + 1) / 2, (t + 1) / 2);
+			}
+			ix.AppendFormat("{0} {1} {2} {0} {2} {3} ", f * 4, f * 4 + 1, f * 4 + 2, f * 4 + 3);
+		}
+		string dir = Path.Combine(Path.GetTempPath(), "panels" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "ubershader.vsh"), "//> selector num_dir_lights = 0\n//> selector num_point_lights = 0\n" +
+			"//> selector num_spot_lights = 0\nfloat4x4 world_view_proj_matrix;\nfloat4 cDiffuseMaterial;\nfloat4 cSpecularMaterial;\n" +
+			"float3 cWind;\nfloat cSpecularExponent;\nbool bTwoSided;\nfloat4 vs_main(float4 p : POSITION) : POSITION { return p; }\n");
+		File.WriteAllText(Path.Combine(dir, "ubershader.psh"), "//> selector b_diffuse_texture = bool\nsampler diffuse_texture;\n" +
+			"float4 ps_main() : COLOR { return 0; }\n");
+		string file = Path.Combine(dir, name + ".xdx");
+		File.WriteAllText(file, "<XDX version=\"1.7\"><vertexBuffer id=\"vb\"><declVB><vregVB name=\"POSITION\"/><vregVB name=\"NORMAL\"/>" +
+			"<vregVB name=\"TEXCOORD0\"/></declVB>" + v + "</vertexBuffer><indexBuffer id=\"ib\">" + ix + "</indexBuffer><frame id=\"" + name +
+			"\"><model id=\"" + name + "\"><pass><material id=\"" + name + "Mat\"/><streamPass vertexBuffer=\"vb\"/><draw indexBuffer=\"ib\" " +
+			"primitive=\"TRIANGLELIST\" start=\"0\" count=\"" + faces * 6 + "\"/><constantPS parameter=\"Diffuse\">1 0 0 1</constantPS></pass></model></frame></XDX>");
+
+		Directory.SetCurrentDirectory(dir);
+		Tree.SelectedNode = Tree.Nodes[0];
+		Editor.Get<DXWindow>(View, "D3DWindow").AddToScene(file, Tree.SelectedNode);
+		Editor.Call(View, "UpdateResourceView");
+		Editor.Call(View, "UpdateMaterialInstancesWithLight");
+		TreeNode fileNode = Tree.Nodes[0].LastNode;
+		Assert.Equal(name, fileNode.Text);
+		return fileNode.Nodes[0];
+	}
+
+	static T Find<T>(Control root, string name) where T : Control
+	{
+		foreach (Control c in root.Controls)
+		{
+			if (c.Name == name || (name.StartsWith("'") && c.Text == name.Trim('\''))) return (T)c;
+			T found = Find<T>(c, name);
+			if (found != null) return found;
+		}
+		return null;
+	}
+
+	static void Render()
+	{
+		Editor.Get<DXWindow>(View, "D3DWindow").Render();
+	}
+
+	static string Selector(string materialId, string name)
+	{
+		XmlMaterialNode m = (XmlMaterialNode)XmlMaterialNode.InstanceMaterialList[materialId];
+		return ((XmlSelectorData)m.materialShader.selectors[name]).macro.Definition;
+	}
+
+	[Fact]
+	public void SelectingANodeShowsItsPanelAndTheContextMenuFollowsItsType()
+	{
+		TreeNode root = NewScene();
+		TreeNode frame = Import("box", 6);
+		TreeNode subset = frame.Nodes[0].Nodes[0].Nodes[0];
+		object[][] cases = {
+			new object[] { root, "Name:", false, true }, new object[] { root.Nodes[0], "Camera", true, false },
+			new object[] { root.Nodes[1], "Directional Light", true, false }, new object[] { frame.Nodes[0], "Model", true, false },
+			new object[] { frame.Nodes[0].Nodes[0], "Mesh", true, false }, new object[] { subset, "Material", false, false } };
+		foreach (object[] c in cases)
+		{
+			Tree.SelectedNode = (TreeNode)c[0];
+			Assert.Contains(Info.Controls.Cast<Control>(), k => k.Text == (string)c[1]);
+			Editor.Call(View, "sceneGraphFrameContextMenu_Popup", View, EventArgs.Empty);
+			Assert.Equal(c[2], Editor.Get<MenuItem>(View, "menuSceneGraphContextDelete").Enabled);
+			Assert.Equal(c[3], Editor.Get<MenuItem>(View, "menuSceneGraphContextNewChild").Enabled);
+		}
+		Assert.True(Editor.Get<Panel>(View, "panelMaterialEdit").Visible);
+		Assert.False(Editor.Get<MenuItem>(View, "menuSceneGraphContextRename").Enabled);
+	}
+
+	static NodeLabelEditEventArgs Rename(TreeNode node, string label)
+	{
+		NodeLabelEditEventArgs e = new NodeLabelEditEventArgs(node, label);
+		Assert.Empty(Editor.Answer(() => Editor.Call(View, "sceneGraphTree_AfterLabelEdit", Tree, e)).Where(c => c != ""));
+		return e;
+	}
+
+	[Fact]
+	public void NewChildFrameIsNamedInPlaceAndBlankOrDuplicateNamesAreRefused()
+	{
+		TreeNode root = NewScene();
+		Tree.SelectedNode = root;
+		mainView.bIsEdited = false;
+		Editor.Click("menuActionNewChildFrame_Click");
+		Editor.Click("menuActionNewChildFrame_Click");
+		Assert.True(mainView.bIsEdited);
+		TreeNode first = root.Nodes[2], second = root.Nodes[3];
+		Assert.IsType<TOOLFrame>(second.Tag);
+		Assert.False(Rename(first, "Arm").CancelEdit);
+		Assert.Equal("Arm", first.Text);
+		Assert.True(Rename(second, "Arm").CancelEdit);
+		Assert.True(Rename(second, "").CancelEdit);
+		Assert.Equal("", second.Text);
+		Assert.False(Rename(root.Nodes[1], "Sun").CancelEdit);
+		Assert.Equal("Sun", ((GEMLight)root.Nodes[1].Tag).baseLight.lightId);
+	}
+
+	[Fact]
+	public void DeleteRemovesALightAndRecountsTheMaterialsButNeverTheRoot()
+	{
+		TreeNode root = NewScene();
+		Import("lit", 6);
+		Tree.SelectedNode = root;
+		Editor.Click("menuActionNewChildLight_Click");
+		TreeNode light = root.LastNode;
+		Assert.Equal("New Light 2", light.Text);
+		Assert.Contains(light, DXWindow.lights.Cast<TreeNode>());
+		Assert.Equal("2", Selector("litMat", "num_dir_lights"));
+
+		Tree.SelectedNode = light;
+		Editor.Click("menuSceneGraphContextDelete_Click");
+		Assert.DoesNotContain(light, DXWindow.lights.Cast<TreeNode>());
+		Assert.False(XmlLightNode.LightList.Contains("New Light 2"));
+		Assert.Equal("1", Selector("litMat", "num_dir_lights"));
+
+		Tree.SelectedNode = root;
+		Editor.Click("menuSceneGraphContextDelete_Click");
+		Assert.Same(root, Tree.Nodes[0]);
+		Assert.Equal(3, root.Nodes.Count);
+	}
+
+	[Fact]
+	public void UncheckingAFrameHidesItsSubtreeInThePreview()
+	{
+		NewScene();
+		TreeNode frame = Import("box", 6);
+		Render();
+		Assert.Equal(12, DXWindow.polyCount);
+		frame.Parent.Checked = false;
+		Assert.False(frame.Nodes[0].Nodes[0].Checked);
+		Render();
+		Assert.Equal(0, DXWindow.polyCount);
+		frame.Parent.Checked = true;
+		Render();
+		Assert.Equal(12, DXWindow.polyCount);
+	}
+
+	static float Cell(string grid, int row, string column)
+	{
+		return (float)((DataView)Find<DataGrid>(Info, grid).DataSource)[row][column];
+	}
+
+	[Fact]
+	public void FramePanelEditsMoveTheWorldTransformTheSceneRendersWith()
+	{
+		NewScene();
+		TreeNode frame = Import("box", 6);
+		Tree.SelectedNode = frame.Parent;
+		mainView.bIsEdited = false;
+		Find<NumericUpDown>(Info, "numericUpDownLPosX").Value = 5;
+		Find<NumericUpDown>(Info, "numericUpDownLScaleY").Value = 2;
+		Assert.True(mainView.bIsEdited);
+		Assert.Equal(5f, Cell("dataLocalMatrix", 0, "3"));
+		Assert.Equal(2f, Cell("dataLocalMatrix", 1, "1"));
+
+		Tree.SelectedNode = frame;
+		Find<NumericUpDown>(Info, "numericUpDownLYaw").Value = 90;
+		Render();
+		Matrix world = ((TOOLFrame)frame.Tag).worldTransform;
+		Assert.Equal(5f, world.M41, 4);
+		Assert.Equal(2f, world.M12, 4);
+		Tree.SelectedNode = frame.Parent;
+		Tree.SelectedNode = frame;
+		Assert.Equal(5f, Cell("dataGlobalMatrix", 0, "3"), 4);
+		Assert.Equal("90", Find<NumericUpDown>(Info, "numericUpDownLYaw").Value.ToString("0"));
+	}
+
+	[Fact]
+	public void ModelAndMeshPanelsSetBoundsStencilAndBasisData()
+	{
+		NewScene();
+		TreeNode model = Import("box", 6).Nodes[0], mesh = model.Nodes[0];
+		Tree.SelectedNode = model;
+		mainView.bIsEdited = false;
+		Find<ComboBox>(Info, "comboModelBounds").SelectedIndex = 2;
+		Assert.Equal(XmlBoundsType.OrientedBoundingBox, ((TOOLModel)model.Tag).boundingVolume);
+		Assert.True(mainView.bIsEdited);
+
+		Tree.SelectedNode = mesh;
+		GEMMesh gem = (GEMMesh)mesh.Tag;
+		Assert.Equal(new[] { "12", "24", "36" }, new[] { "textBoxFaceCount", "textBoxVertexCount", "textBoxIndexCount" }.Select(b => Find<TextBox>(Info, b).Text));
+		Find<Button>(Info, "buttonCalcBasisSpace").PerformClick();
+		Assert.Equal(32 + 36, ((VertexBufferData)gem.baseMesh.vertexBuffers["vb"]).stride);
+		Assert.True(gem.tangentsRequested && gem.binormalsRequested);
+
+		Find<ComboBox>(Info, "comboBoxMeshType").SelectedIndex = 1;
+		Assert.Equal(XmlMeshType.GPUStencil, gem.meshType);
+		Assert.True(gem.baseMesh.vertexBuffers.Contains("GPUStencil"));
+		Assert.Equal(new[] { "Mesh is Manifold!" }, Editor.Answer(() => Editor.Click("menuActionCheckManifold_Click")));
+
+		TreeNode open = Import("face", 1).Nodes[0].Nodes[0];
+		Tree.SelectedNode = open;
+		ComboBox type = Find<ComboBox>(Info, "comboBoxMeshType");
+		Assert.Equal(new[] { "Manifold Shadow Error" }, Editor.Answer(() => type.SelectedIndex = 1));
+		Assert.Equal(0, type.SelectedIndex);
+		Assert.Equal(XmlMeshType.Basic, ((GEMMesh)open.Tag).meshType);
+	}
+}
