@@ -238,4 +238,123 @@ public class PanelJobsTests
 		Assert.Equal(0, type.SelectedIndex);
 		Assert.Equal(XmlMeshType.Basic, ((GEMMesh)open.Tag).meshType);
 	}
+
+	/// <summary>Selects the subset's material editor tree node whose text starts with label.</summary>
+	static Panel Parameter(string label)
+	{
+		Panel edit = Editor.Get<Panel>(View, "panelMaterialEdit");
+		TreeView tree = Find<TreeView>(edit, "treeViewShaderParameters");
+		Func<TreeNodeCollection, TreeNode> find = null;
+		find = ns => ns.Cast<TreeNode>().Select(n => n.Text.StartsWith(label) ? n : find(n.Nodes)).FirstOrDefault(n => n != null);
+		tree.SelectedNode = find(tree.Nodes);
+		return tree.SelectedNode == null ? null : Find<Panel>(edit, "panelParameterInfo");
+	}
+
+	[Fact]
+	public void SubsetMaterialEditorEditsColourVectorScalarAndBoolParametersAndHidesEngineOnes()
+	{
+		NewScene();
+		Tree.SelectedNode = Import("box", 6).Nodes[0].Nodes[0].Nodes[0];
+		XmlMaterialNode material = (XmlMaterialNode)XmlMaterialNode.InstanceMaterialList["boxMat"];
+		Assert.Null(Parameter("world_view_proj_matrix"));
+		mainView.bIsEdited = false;
+
+		Color blue = Color.FromArgb(255, 0, 0, 255);
+		Assert.Equal(new[] { "Color" }, Editor.Answer(() => Find<Button>(Parameter("cDiffuseMaterial"), "buttonEdit").PerformClick(), blue));
+		Assert.Equal(blue, material.GetColor("cDiffuseMaterial"));
+		Assert.True(mainView.bIsEdited);
+		Find<NumericUpDown>(Parameter("cWind"), "numericUpDownVectorY").Value = 0.5m;
+		Assert.Equal(0.5f, ((Parameter)material.materialParameters["cWind"]).vValue[0].Y);
+		Find<NumericUpDown>(Parameter("cSpecularExponent"), "numericUpDownScalar").Value = 32;
+		Assert.Equal(32f, ((Parameter)material.materialParameters["cSpecularExponent"]).fValue);
+		Find<CheckBox>(Parameter("bTwoSided"), "checkBoxBoolean").Checked = true;
+		Assert.True(((Parameter)material.materialParameters["bTwoSided"]).bValue[0]);
+	}
+
+	[Fact]
+	public void ToggledSelectorRecompilesTheShaderAndTextureParameterOpensTheTextureEditor()
+	{
+		NewScene();
+		Tree.SelectedNode = Import("box", 6).Nodes[0].Nodes[0].Nodes[0];
+		Find<CheckBox>(Parameter("b_diffuse_texture"), "checkBoxBoolean").Checked = true;
+		Assert.Equal("1", Selector("boxMat", "b_diffuse_texture"));
+		Assert.Contains("#define b_diffuse_texture 1", File.ReadAllText(Path.GetTempPath() + "temp.psh"));
+		Assert.NotNull(Parameter("b_diffuse_texture = True"));
+
+		Find<Button>(Parameter("diffuse_texture"), "buttonEdit").PerformClick();
+		Form edit = Application.OpenForms.Cast<Form>().Single(f => f is TextureEdit);
+		Assert.Equal("Texture - Resource ID 'boxMat:diffuse_texture'", edit.Text);
+		edit.Close();
+	}
+
+	[Fact]
+	public void CameraPanelEditsTheCameraThePreviewProjectsWith()
+	{
+		TreeNode root = NewScene();
+		Import("box", 6);
+		Tree.SelectedNode = root.Nodes[0];
+		XmlCameraNode camera = ((GEMCamera)root.Nodes[0].Tag).baseCamera;
+		mainView.bIsEdited = false;
+		Find<NumericUpDown>(Info, "numericUpDownPosZ").Value = -10;
+		Find<NumericUpDown>(Info, "numericUpDownUpY").Value = 1;
+		Assert.Equal(new Vector3(0, 0, -10), camera.vFrom);
+		Render();
+		Assert.NotEqual(0f, Scene.matWorldViewProj.M34);
+		Find<RadioButton>(Info, "radioButtonOrthographic").Checked = true;
+		Find<NumericUpDown>(Info, "numericUpDownOWidth").Value = 40;
+		Find<NumericUpDown>(Info, "numericUpDownPZN").Value = 2;
+		Assert.True(mainView.bIsEdited);
+		Assert.Equal(XmlProjectionType.Orthographic, camera.projection);
+		Assert.Equal(new[] { 40f, 2f }, new[] { camera.width, camera.zNear });
+		Render();
+		Assert.Equal(0f, Scene.matWorldViewProj.M34);
+	}
+
+	[Fact]
+	public void LightTypeChangeRebuildsThePanelAndRecountsTheMaterialsLights()
+	{
+		TreeNode root = NewScene();
+		Import("lit", 6);
+		Tree.SelectedNode = root.Nodes[1];
+		string[] panels = { "Ambient Light", "Point Light", "Directional Light", "Spot Light", "Projected Light" };
+		string[] counts = { "num_dir_lights", "num_point_lights", "num_spot_lights" };
+		foreach (int type in new[] { 1, 3, 4, 0, 2 })
+		{
+			mainView.bIsEdited = false;
+			Find<ComboBox>(Info, "comboBoxLightType").SelectedIndex = type;
+			Assert.True(mainView.bIsEdited);
+			Assert.Equal(panels[type], Info.Controls[0].Text);
+			Assert.Equal(counts.Select(c => c == new[] { "", "num_point_lights", "num_dir_lights", "num_spot_lights", "" }[type] ? "1" : "0"),
+				counts.Select(c => Selector("litMat", c)));
+		}
+	}
+
+	static string Bitmap(string name)
+	{
+		string file = Path.Combine(Directory.GetCurrentDirectory(), name);
+		using (Bitmap b = new Bitmap(4, 4))
+		{
+			for (int x = 0; x < 4; x++)
+				for (int y = 0; y < 4; y++)
+					b.SetPixel(x, y, Color.FromArgb(x * 60, 0, 0));
+			b.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
+		}
+		return file;
+	}
+
+	[Fact]
+	public void ProjectedLightTakesATypedTexture()
+	{
+		TreeNode root = NewScene();
+		Import("box", 6);
+		Tree.SelectedNode = root.Nodes[1];
+		Find<ComboBox>(Info, "comboBoxLightType").SelectedIndex = 4;
+		TextBox texture = Find<TextBox>(Info, "textProjectedTexture");
+		texture.Text = Bitmap("slide.bmp");
+		Editor.Call(texture, "OnLeave", EventArgs.Empty);
+		XmlLightNode light = ((GEMLight)root.Nodes[1].Tag).baseLight;
+		Assert.Equal(texture.Text, light.textureNode.source);
+		Assert.NotNull(light.textureNode.d3dTexture);
+		Assert.NotNull(Find<Panel>(Info, "panelProjectedTexture").BackgroundImage);
+	}
 }
