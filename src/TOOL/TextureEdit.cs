@@ -192,7 +192,8 @@ namespace TOOL
 			// tabControlTexture
 			// 
 			this.tabControlTexture.Controls.AddRange(new System.Windows.Forms.Control[] {
-																							this.tabPageRGB});
+																							this.tabPageRGB,
+																							this.tabPageAlpha});
 			this.tabControlTexture.Location = new System.Drawing.Point(8, 8);
 			this.tabControlTexture.Name = "tabControlTexture";
 			this.tabControlTexture.SelectedIndex = 0;

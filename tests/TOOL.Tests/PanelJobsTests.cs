@@ -357,4 +357,46 @@ public class PanelJobsTests
 		Assert.NotNull(light.textureNode.d3dTexture);
 		Assert.NotNull(Find<Panel>(Info, "panelProjectedTexture").BackgroundImage);
 	}
+
+	[Fact]
+	public void ResourcesTabEditsTexturesMakesNormalMapsShowsPanelsAndResetsOnTabSwitch()
+	{
+		NewScene();
+		Import("box", 6);
+		TreeView resources = Editor.Get<TreeView>(View, "resourceTreeView");
+		Editor.Get<TabControl>(View, "mainTabControl").SelectedIndex = 1;
+		TreeNode texture = resources.Nodes[0].Nodes[0];
+		XmlTextureNode node = (XmlTextureNode)texture.Tag;
+		resources.SelectedNode = texture;
+		mainView.bIsEdited = false;
+		Find<TextBox>(Info, "textBoxRGBFilename").Text = Bitmap("height.bmp");
+		Find<TextBox>(Info, "textBoxAlphaFilename").Text = Bitmap("alpha.bmp");
+		Find<CheckBox>(Info, "checkBoxAlphaEnable").Checked = true;
+		Find<RadioButton>(Info, "radioButtonWhite").Checked = true;
+		Find<NumericUpDown>(Info, "numericUpDownBumpHeight").Value = 50;
+		Assert.True(mainView.bIsEdited);
+		Assert.True(node.useAlpha && node.transparentColor == Color.White && node.bumpHeight == 50);
+		Assert.EndsWith("alpha.bmp", node.alphaSource);
+
+		resources.SelectedNode = resources.Nodes[1];
+		resources.SelectedNode = texture;
+		Assert.NotNull(Find<Panel>(Info, "panelAlphaTexture").BackgroundImage);
+		Assert.Equal(4, Find<NumericUpDown>(Info, "numericUpDownRGBWidth").Value);
+		Find<Button>(Info, "buttonMakeNormalMap").PerformClick();
+		Assert.Equal(Path.Combine(Directory.GetCurrentDirectory(), "height_norm.dds"), node.source);
+		Bitmap normal = (Bitmap)mainView.CheckImageFileValid(node.source);
+		Assert.InRange(normal.GetPixel(0, 1).R, 0, 126);
+		Assert.InRange(normal.GetPixel(3, 1).R, 129, 255);
+		Assert.InRange(normal.GetPixel(1, 1).G, 126, 128);
+
+		string[] panels = { "Base Mesh", "Base Material", "Base Shader" };
+		for (int i = 0; i < 3; i++)
+		{
+			resources.SelectedNode = resources.Nodes[i + 1].Nodes[0];
+			Assert.Equal(panels[i], Info.Controls[0].Text);
+		}
+		Editor.Get<TabControl>(View, "mainTabControl").SelectedIndex = 0;
+		Assert.Empty(Info.Controls);
+		Assert.Null(resources.SelectedNode);
+	}
 }
