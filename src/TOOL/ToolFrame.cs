@@ -57,7 +57,7 @@ namespace TOOL
 			// throws.
 			int length		= objectPath.LastIndexOf(".");
 			// With no separator this gives -1, and the increment below makes the name start at 0.
-			int tempIndex	= objectPath.LastIndexOfAny(new char[] { '\\', '/' });
+			int tempIndex	= objectPath.LastIndexOfAny(new char[] {'\\', '/'});
 			tempIndex++;
 
 			if (objectPath.Substring(length) == ".x")
