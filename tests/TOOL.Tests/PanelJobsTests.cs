@@ -19,6 +19,7 @@ public class PanelJobsTests
 	/// <summary>File > New Scene (after its prompt): Root with the Default camera and light.</summary>
 	static TreeNode NewScene()
 	{
+		mainView.BaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 		Editor.Get<TabControl>(View, "mainTabControl").SelectedIndex = 0;
 		Editor.Call(View, "ResetTool", false);
 		return Tree.Nodes[0];
@@ -26,8 +27,8 @@ public class PanelJobsTests
 
 	/// <summary>
 	/// Writes a box of 6 faces (or one open face) as an .xdx file beside a small ubershader, and
-	/// imports it as Action > New Child from File > Frame does; the file dialog makes the file's
-	/// folder current. Returns the frame the file holds.
+	/// imports it as Action > New Child from File > Frame does after its file dialog. Returns the
+	/// frame the file holds.
 	/// </summary>
 	static TreeNode Import(string name, int faces)
 	{
@@ -57,7 +58,6 @@ public class PanelJobsTests
 			"\"><model id=\"" + name + "\"><pass><material id=\"" + name + "Mat\"/><streamPass vertexBuffer=\"vb\"/><draw indexBuffer=\"ib\" " +
 			"primitive=\"TRIANGLELIST\" start=\"0\" count=\"" + faces * 6 + "\"/><constantPS parameter=\"Diffuse\">1 0 0 1</constantPS></pass></model></frame></XDX>");
 
-		Directory.SetCurrentDirectory(dir);
 		Tree.SelectedNode = Tree.Nodes[0];
 		Editor.Get<DXWindow>(View, "D3DWindow").AddToScene(file, Tree.SelectedNode);
 		Editor.Call(View, "UpdateResourceView");
