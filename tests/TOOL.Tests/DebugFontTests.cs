@@ -36,12 +36,13 @@ public class DebugFontTests
 				w.Write(g); w.Write((short)8); w.Write((short)(10 * g)); w.Write((short)0);
 			}
 		}
-		string cwd = Directory.GetCurrentDirectory();
+		string cwd = Directory.GetCurrentDirectory(), baseDirectory = mainView.BaseDirectory;
 		mainView.BaseDirectory = dir;
 		DXWindow.d3dDevice = new Device(0, DeviceType.Hardware, new Panel(), CreateFlags.HardwareVertexProcessing, new PresentParameters());
 		DebugFont font = new DebugFont();
 		font.Create("f");
 		Directory.SetCurrentDirectory(cwd);
+		mainView.BaseDirectory = baseDirectory;
 		Directory.Delete(dir, true);
 		font.SetScreenRes(640, 480);
 

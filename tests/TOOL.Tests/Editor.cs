@@ -58,7 +58,7 @@ static class Editor
 		timer.Tick += delegate
 		{
 			foreach (Form f in Application.OpenForms)
-				if (f.Modal)
+				if (f.Modal && f.Visible)
 				{
 					captions.Add(f.Text);
 					FieldInfo owner = f.GetType().GetField("owner", Any);

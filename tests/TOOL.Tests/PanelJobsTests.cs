@@ -71,7 +71,7 @@ public class PanelJobsTests
 	{
 		foreach (Control c in root.Controls)
 		{
-			if (c.Name == name || (name.StartsWith("'") && c.Text == name.Trim('\''))) return (T)c;
+			if (c.Name == name) return (T)c;
 			T found = Find<T>(c, name);
 			if (found != null) return found;
 		}
@@ -318,14 +318,14 @@ public class PanelJobsTests
 		Tree.SelectedNode = root.Nodes[1];
 		string[] panels = { "Ambient Light", "Point Light", "Directional Light", "Spot Light", "Projected Light" };
 		string[] counts = { "num_dir_lights", "num_point_lights", "num_spot_lights" };
+		string[] counted = { "", "num_point_lights", "num_dir_lights", "num_spot_lights", "" };
 		foreach (int type in new[] { 1, 3, 4, 0, 2 })
 		{
 			mainView.bIsEdited = false;
 			Find<ComboBox>(Info, "comboBoxLightType").SelectedIndex = type;
 			Assert.True(mainView.bIsEdited);
 			Assert.Equal(panels[type], Info.Controls[0].Text);
-			Assert.Equal(counts.Select(c => c == new[] { "", "num_point_lights", "num_dir_lights", "num_spot_lights", "" }[type] ? "1" : "0"),
-				counts.Select(c => Selector("litMat", c)));
+			Assert.Equal(counts.Select(c => c == counted[type] ? "1" : "0"), counts.Select(c => Selector("litMat", c)));
 		}
 	}
 
