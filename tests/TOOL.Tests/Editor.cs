@@ -47,10 +47,16 @@ static class Editor
 	}
 
 	/// <summary>
-	/// Runs action and answers OK to each modal box it opens (a colour dialog with the colour
-	/// given, as its OK button does). Returns the boxes' captions.
+	/// Runs action and answers each modal dialog it opens in turn, as a user would: "Yes" clicks
+	/// the button so labelled, "Save:FILE" first types FILE into a file dialog's name box, a
+	/// colour dialog takes colour; dialogs past the answers given get OK. Returns their captions.
 	/// </summary>
-	public static List<string> Answer(Action action, System.Drawing.Color colour = default(System.Drawing.Color))
+	public static List<string> Answer(Action action, params string[] answers)
+	{
+		return Answer(action, default(System.Drawing.Color), answers);
+	}
+
+	public static List<string> Answer(Action action, System.Drawing.Color colour, params string[] answers)
 	{
 		List<string> captions = new List<string>();
 		Timer timer = new Timer();
@@ -60,16 +66,23 @@ static class Editor
 			foreach (Form f in Application.OpenForms)
 				if (f.Modal && f.Visible)
 				{
+					string[] answer = (captions.Count < answers.Length ? answers[captions.Count] : "OK").Split(new char[] { ':' }, 2);
 					captions.Add(f.Text);
 					FieldInfo owner = f.GetType().GetField("owner", Any);
 					ColorDialog dialog = owner == null ? null : owner.GetValue(f) as ColorDialog;
-					if (dialog == null)
-						f.DialogResult = DialogResult.OK;
-					else
+					if (dialog != null)
 					{
 						Get<Panel>(dialog, "selectedColorPanel").BackColor = colour;
 						Get<Button>(dialog, "okButton").PerformClick();
+						break;
 					}
+					f.DialogResult = DialogResult.OK;
+					foreach (Control c in f.Controls)
+						if (answer.Length > 1 && c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+							c.Text = answer[1];
+					foreach (Control c in f.Controls)
+						if (c is Button && c.Text == answer[0])
+							((Button)c).PerformClick();
 					break;
 				}
 		};
@@ -77,47 +90,5 @@ static class Editor
 		try { action(); }
 		finally { timer.Dispose(); }
 		return captions;
-	}
-
-	static readonly Queue<string[]> answers = new Queue<string[]>();
-	static Timer timer;
-
-	/// <summary>
-	/// Answers the coming modal dialogs in turn, as a user would: types file (if given) into a
-	/// file dialog's name box, then clicks the button labelled button.
-	/// </summary>
-	public static void Answer(string button, string file = null)
-	{
-		answers.Enqueue(new string[] { button, file });
-		if(timer != null)
-			return;
-		timer = new Timer();
-		timer.Interval = 100;
-		timer.Tick += delegate
-		{
-			foreach(Form form in Application.OpenForms)
-			{
-				if(!form.Modal || !form.Visible)
-					continue;
-				string[] answer = answers.Dequeue();
-				if(answers.Count == 0)
-				{
-					timer.Dispose();
-					timer = null;
-				}
-				foreach(Control c in form.Controls)
-				{
-					if(answer[1] != null && c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
-						c.Text = answer[1];
-				}
-				foreach(Control c in form.Controls)
-				{
-					if(c is Button && c.Text == answer[0])
-						((Button)c).PerformClick();
-				}
-				return;
-			}
-		};
-		timer.Start();
 	}
 }

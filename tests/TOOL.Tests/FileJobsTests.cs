@@ -26,8 +26,7 @@ public class FileJobsTests
 	/// <summary>Runs a handler whose next modal dialog is answered with button (and file).</summary>
 	static void Run(string handler, string button, string file = null)
 	{
-		Editor.Answer(button, file);
-		Editor.Click(handler);
+		Editor.Answer(() => Editor.Click(handler), file == null ? button : button + ":" + file);
 	}
 
 	/// <summary>The tree's names, e.g. "Root(Default,Default)".</summary>
@@ -52,8 +51,7 @@ public class FileJobsTests
 		Assert.True(mainView.bIsEdited);
 
 		string file = Path.Combine(dir, "kept.xedx");
-		Editor.Answer("Yes");
-		Run("menuFileNewScene_Click", "Save", file);
+		Editor.Answer(() => Editor.Click("menuFileNewScene_Click"), "Yes", "Save:" + file);
 		Assert.Equal("Root(Default,Default)", Names(View.rootNode));
 		Assert.False(mainView.bIsEdited);
 
@@ -69,13 +67,11 @@ public class FileJobsTests
 	{
 		mainView.bIsEdited = true;
 		CancelEventArgs e = new CancelEventArgs();
-		Editor.Answer("Cancel");
-		Editor.Call(View, "OnClosing", e);
+		Editor.Answer(() => Editor.Call(View, "OnClosing", e), "Cancel");
 		Assert.True(e.Cancel);
 
 		e = new CancelEventArgs();
-		Editor.Answer("No");
-		Editor.Call(View, "OnClosing", e);
+		Editor.Answer(() => Editor.Call(View, "OnClosing", e), "No");
 		Assert.False(e.Cancel);
 	}
 
@@ -172,8 +168,7 @@ public class FileJobsTests
 		Control panel = Editor.Get<Panel>(View, "panelMaterialEdit");
 		Button browse = (Button)panel.Controls[0].Controls.Find("buttonShaderBrowse", true)[0];
 
-		Editor.Answer("Open", xml);
-		browse.PerformClick();
+		Editor.Answer(() => browse.PerformClick(), "Open:" + xml);
 		XmlMaterialNode red = (XmlMaterialNode)XmlMaterialNode.InstanceMaterialList["red"];
 		Assert.Equal("Gold", red.baseMaterialId);
 		Assert.Equal(40f, ((Parameter)red.materialParameters["cSpecularExponent"]).fValue);
