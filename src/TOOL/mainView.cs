@@ -4463,8 +4463,7 @@ namespace TOOL
 		}
 
 		/// <summary>
-		/// Depth-first search returning the first node tagged GEMMesh, or null. Every visited node
-		/// must have a Tag.
+		/// Depth-first search returning the first node tagged GEMMesh, or null.
 		/// </summary>
 		public static TreeNode FindMeshNode(TreeNode Node)
 		{
