@@ -99,22 +99,31 @@ public class FileJobsTests
 	{
 		Run("menuFileOpenScene_Click", "Open", xdx);
 		Assert.Equal(Imported, Names(View.rootNode));
+		Assert.Equal(3, ((GEMMesh)View.rootNode.Nodes[2].Nodes[0].Nodes[0].Nodes[0].Tag).baseMesh.vertexCount);
+		// The ubershader's constants and selectors show as the material's parameters.
+		XmlMaterialNode red = (XmlMaterialNode)XmlMaterialNode.InstanceMaterialList["red"];
+		Assert.Equal(System.Drawing.Color.Red.ToArgb(), red.GetColor("cDiffuseMaterial").ToArgb());
+		Assert.True(((Parameter)red.materialColors["cDiffuseMaterial"]).isCompiledIn);
+		Assert.Equal("1", ((XmlSelectorData)red.materialShader.selectors["vertex_color"]).macro.Definition);
+		// Edits as the frame, light, camera and material panels make them.
 		TOOLFrame frame = (TOOLFrame)View.rootNode.Nodes[2].Nodes[0].Tag;
 		frame.position = new Vector3(1, 2, 3);
+		frame.rotation = new Vector3(0.5f, 0.25f, 0.125f);
+		((GEMCamera)View.rootNode.Nodes[0].Tag).baseCamera.SetCameraDirection(new Vector3(0, 0, -10), new Vector3(0, 0, 0), new Vector3(0, 1, 0));
 		((GEMLight)View.rootNode.Nodes[1].Tag).baseLight.lightColor = System.Drawing.Color.Blue;
+		View.rootNode.Nodes[1].Checked = false;
+		red.SetParameter("cSpecularExponent", 32.5f);
+		string before = XDX20FileParserTests.Describe(View.rootNode);
 		string file = Path.Combine(dir, "scene.xedx");
 		Run("menuFileSaveAsScene_Click", "Save", file);
 		Editor.Click("menuFileNewScene_Click");
 
 		Run("menuFileOpenScene_Click", "Open", file);
-		Assert.Equal(Imported, Names(View.rootNode));
+		Assert.Equal(before, XDX20FileParserTests.Describe(View.rootNode));
 		Assert.Equal("Scene Editor - " + file, View.Text);
-		XmlMaterialNode red = (XmlMaterialNode)XmlMaterialNode.InstanceMaterialList["red"];
-		Assert.Equal(System.Drawing.Color.Red.ToArgb(), red.GetColor("cDiffuseMaterial").ToArgb());
-		Assert.Equal(new Vector3(1, 2, 3), ((TOOLFrame)View.rootNode.Nodes[2].Nodes[0].Tag).position);
-		Assert.Equal(System.Drawing.Color.Blue.ToArgb(), ((GEMLight)View.rootNode.Nodes[1].Tag).baseLight.lightColor.ToArgb());
 		Assert.Equal(2, DXWindow.lights.Count);
 		Assert.Single(DXWindow.cameras);
+		Editor.Call(View, "Render");
 	}
 
 	[Fact]

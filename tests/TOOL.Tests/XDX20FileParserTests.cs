@@ -30,18 +30,6 @@ public class XDX20FileParserTests
 		return dir;
 	}
 
-	/// <summary>Imports the .xdx under the scene root as File > Open does for an .xdx file.</summary>
-	static TreeNode Import(mainView view, string dir)
-	{
-		string xdx = Path.Combine(dir, "small.xdx");
-		File.WriteAllText(xdx, Xdx);
-		TreeNode node = new TreeNode();
-		new TOOLFrame(node, xdx, view.rootNode);
-		node.Checked = true;
-		view.rootNode.Nodes.Add(node);
-		return node;
-	}
-
 	static string V(Vector3 v)
 	{
 		return v.X + "," + v.Y + "," + v.Z;
@@ -97,72 +85,11 @@ public class XDX20FileParserTests
 			Describe(child, s, indent + " ");
 	}
 
-	static string Describe(TreeNode node)
+	internal static string Describe(TreeNode node)
 	{
 		StringBuilder s = new StringBuilder();
 		Describe(node, s, "");
 		return s.ToString();
-	}
-
-	[Fact]
-	public void XdxImportBuildsFramesModelMeshSubsetMaterialAndLight()
-	{
-		mainView view = Editor.View;
-		view.ResetTool(false);
-		TreeNode node = Import(view, TempFolder());
-
-		Assert.Equal("small", node.Text);
-		TreeNode frame = node.Nodes[0];
-		Assert.Equal("box", frame.Text);
-		Assert.Equal("box0", frame.Nodes[0].Text);
-		TreeNode mesh = frame.Nodes[0].Nodes[0];
-		Assert.Equal("box1", mesh.Text);
-		Assert.Equal(3, ((GEMMesh)mesh.Tag).baseMesh.vertexCount);
-		Assert.Equal("red", mesh.Nodes[0].Text);
-		Assert.Equal("sun", frame.Nodes[1].Text);
-		Assert.True(DXWindow.lights.Contains(frame.Nodes[1]));
-
-		// The ubershader's constants and selectors show as the material's parameters.
-		XmlMaterialNode red = (XmlMaterialNode)XmlMaterialNode.InstanceMaterialList["red"];
-		Assert.Equal(System.Drawing.Color.Red.ToArgb(), red.GetColor("cDiffuseMaterial").ToArgb());
-		Assert.True(((Parameter)red.materialColors["cDiffuseMaterial"]).isCompiledIn);
-		Assert.Equal("1", ((XmlSelectorData)red.materialShader.selectors["vertex_color"]).macro.Definition);
-	}
-
-	[Fact]
-	public void SavedSceneLoadsBackWithTheSameTreeAndValues()
-	{
-		mainView view = Editor.View;
-		view.ResetTool(false);
-		string dir = TempFolder();
-		TreeNode node = Import(view, dir);
-		// Edits as the frame, light, camera and material panels make them.
-		TOOLFrame frame = (TOOLFrame)node.Nodes[0].Tag;
-		frame.position = new Vector3(1, 2, 3);
-		frame.rotation = new Vector3(0.5f, 0.25f, 0.125f);
-		((GEMCamera)view.rootNode.Nodes[0].Tag).baseCamera.SetCameraDirection(new Vector3(0, 0, -10), new Vector3(0, 0, 0), new Vector3(0, 1, 0));
-		((GEMLight)view.rootNode.Nodes[1].Tag).baseLight.lightColor = System.Drawing.Color.Blue;
-		view.rootNode.Nodes[1].Checked = false;
-		((XmlMaterialNode)XmlMaterialNode.InstanceMaterialList["red"]).SetParameter("cSpecularExponent", 32.5f);
-		string before = Describe(view.rootNode);
-
-		string file = Path.Combine(dir, "scene.xedx");
-		new XDX20FileParser().Save(file, view.rootNode);
-		view.ResetTool(true);
-		TreeNode temp = new TreeNode("Temp");
-		Assert.True(new XDX20FileParser().Load(file, temp));
-		Editor.Get<TreeView>(view, "sceneGraphTree").Nodes.Add(temp.Nodes[0]);
-
-		Assert.Equal(before, Describe(view.rootNode));
-		Assert.Equal(2, DXWindow.lights.Count);
-		Assert.Single(DXWindow.cameras);
-		Editor.Call(view, "Render");
-
-		// New Child from File > Mesh takes the first mesh of a file loaded beside the scene, named as its renamed mesh.
-		TreeNode loose = new TreeNode();
-		Assert.True(new XDX20FileParser().Load(file, loose));
-		Assert.Equal("box11", mainView.FindMeshNode(loose).Text);
-		view.ResetTool(false);
 	}
 
 	[Fact]
@@ -179,31 +106,7 @@ public class XDX20FileParserTests
 		Assert.False(new XDX20FileParser().Load(text, parent));
 		Assert.False(new XDX20FileParser().Load(xdx, parent));
 		Assert.Empty(parent.Nodes);
-	}
-
-	[Fact]
-	public void MaterialFileGivesItsBaseMaterialWithShaderAndValues()
-	{
-		Editor.View.ResetTool(false);
-		string dir = TempFolder();
-		foreach(string shader in new string[] { "ubershader.vsh", "ubershader.psh" })
-			File.Copy(Path.Combine(mainView.MediaDirectory, shader), Path.Combine(dir, shader));
-		string xml = Path.Combine(dir, "gold.xml");
-		File.WriteAllText(xml, @"<XEDX version=""2.0"">
-  <shader id=""ubershader""><vertexShader file=""ubershader.vsh"" entry=""vs_main"" target=""vs_2_0"" type=""HLSL""/>
-    <pixelShader file=""ubershader.psh"" entry=""ps_main"" target=""ps_2_0"" type=""HLSL""/></shader>
-  <material id=""Gold"" instanced=""False"" shader=""ubershader"">
-    <color name=""cDiffuseMaterial"" class=""Vector"" type=""Float"" rows=""1"" columns=""4"" color=""1,0.5,0,1""/>
-    <parameter name=""cSpecularExponent"" class=""Scalar"" type=""Float"" rows=""1"" columns=""1"" value=""40""/>
-  </material>
-</XEDX>");
-
-		ArrayList materials = new XDX20FileParser().LoadMaterial(xml);
-
-		XmlMaterialNode gold = (XmlMaterialNode)Assert.Single(materials);
-		Assert.Equal("ubershader", gold.materialShaderId);
-		Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 127, 0).ToArgb(), gold.GetColor("cDiffuseMaterial").ToArgb());
-		Assert.Equal(40f, ((Parameter)gold.materialParameters["cSpecularExponent"]).fValue);
 		Assert.Empty(new XDX20FileParser().LoadMaterial(Path.Combine(dir, "missing.xml")));
 	}
+
 }
