@@ -14,6 +14,7 @@
 #define ERR_NOSUCHFILE XBDM_ERR(2)
 #define ERR_ALREADYEXISTS XBDM_ERR(10)
 #define ERR_DIRNOTEMPTY XBDM_ERR(11)
+#define ERR_NOTSUPPORTED XBDM_ERR(0x100)
 
 #pragma pack(push, 4)
 typedef struct {
@@ -190,3 +191,15 @@ uint32_t DmSendCommand(void *connection, const char *command, char *response, ui
 	}
 	return XBDM_OK;
 }
+
+/* Calls the program does not make: no console work behind them. */
+uint32_t DmSetXboxName(const char *name) { return ERR_NOTSUPPORTED; }
+uint32_t DmSetXboxNameNoRegister(const char *name) { return ERR_NOTSUPPORTED; }
+uint32_t DmReboot(uint32_t flags) { return ERR_NOTSUPPORTED; }
+uint32_t DmGo(void) { return ERR_NOTSUPPORTED; }
+uint32_t DmScreenShot(const char *fileName) { return ERR_NOTSUPPORTED; }
+uint32_t DmGetDiskFreeSpace(const char *drive, void *availToCaller, void *total, void *free) { return ERR_NOTSUPPORTED; }
+uint32_t DmWalkDir(uint32_t **walk, const char *dir, DM_FILE_ATTRIBUTES *attr) { return ERR_NOTSUPPORTED; }
+uint32_t DmCloseDir(uint32_t *walk) { return ERR_NOTSUPPORTED; }
+uint32_t DmOpenNotificationSession(uint32_t flags, void *session) { return ERR_NOTSUPPORTED; }
+uint32_t DmSetTitle(const char *dir, const char *title, const char *cmdLine) { return ERR_NOTSUPPORTED; }
