@@ -110,7 +110,7 @@ namespace SceneEditor
                 RaycastHit hit;
                 // These names must match the project's layer names exactly, including their
                 // spelling.
-                LayerMask mask = GetLayerMask("Terrian", "TerrainObj", "TerrainMesh");
+                LayerMask mask = GetLayerMask("Terrain", "TerrainObj", "TerrainMesh");
                 Physics.Raycast(ray, out hit, 1000f, mask);
                 if (hit.collider != null)
                 {

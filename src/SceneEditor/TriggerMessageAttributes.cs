@@ -8,11 +8,8 @@ namespace SceneEditor.Proxy.Editor
     [AttributeUsage(AttributeTargets.Field)]
     public class TriggerMessageIdAttribute : Attribute
     {
-        public readonly bool isIn;
-
         public TriggerMessageIdAttribute(bool isIn)
         {
-            this.isIn = isIn;
         }
     }
 
@@ -22,11 +19,8 @@ namespace SceneEditor.Proxy.Editor
     [AttributeUsage(AttributeTargets.Field)]
     public class TriggerMessageFormat : Attribute
     {
-        public readonly bool isIn;
-
         public TriggerMessageFormat(bool isIn)
         {
-            this.isIn = isIn;
         }
     }
 }

@@ -53,6 +53,8 @@ namespace TOOL {
             LocalTransform = Matrix.Identity;
             // The orthographic size starts at 1, the camera panel's smallest width and height.
             Width = Height = 1.0f;
+            // The default view, as View > Zoom > Zoom Default sets it: eye at the origin looking along +Z, up along -Y.
+            SetCameraDirection( new Vector3( 0.0f, 0.0f, 0.0f ), new Vector3( 0.0f, 0.0f, 1.0f ), new Vector3( 0.0f, -1.0f, 0.0f ) );
         }
 
         #region "SetFunctionColl"

@@ -703,7 +703,7 @@ namespace TOOL
 												stride += 12;
 												break;
 											case 5: // BINORMAL
-												ve = new VertexElement(0, (short)(stride), DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.Binormal, 0);
+												ve = new VertexElement(0, (short)(stride), DeclarationType.Float3, DeclarationMethod.Default, DeclarationUsage.BiNormal, 0);
 												vfData.Add( ve );
 												j += 3;
 												stride += 12;

@@ -44,6 +44,33 @@ namespace TOOL
 			return path;
 		}
 
+		/// <summary>
+		/// Copies the shader files and texture sources that the scene names relative to its folder,
+		/// the current directory, into folder when they are missing there, as the .xdx import puts
+		/// its shaders next to the scene file. Save As calls it before it moves to the new folder.
+		/// </summary>
+		public static void CopySceneFiles(string folder)
+		{
+			ArrayList files = new ArrayList();
+			if(XmlShaderNode.ShaderList != null)
+				foreach(XmlShaderNode shader in XmlShaderNode.ShaderList.Values)
+					files.AddRange(new string[] { shader.vertexShaderFile, shader.pixelShaderFile });
+			if(XmlTextureNode.TextureList != null)
+				foreach(XmlTextureNode texture in XmlTextureNode.TextureList.Values)
+					files.Add(texture.source);
+			foreach(string file in files)
+			{
+				if(file == null || file.Length == 0 || Path.IsPathRooted(file))
+					continue;
+				string target = Path.Combine(folder, file);
+				if(File.Exists(file) && !File.Exists(target))
+				{
+					Directory.CreateDirectory(Path.GetDirectoryName(target));
+					File.Copy(file, target);
+				}
+			}
+		}
+
 		#region Save
 		public void Save(string file, TreeNode root)
 		{
@@ -76,14 +103,14 @@ namespace TOOL
 			w.Close();
 		}
 
-		private static string F(float value)
+		private static string FromFloat(float value)
 		{
 			return value.ToString("R");
 		}
 
-		private static string V(Vector3 v)
+		private static string FromVector(Vector3 v)
 		{
-			return F(v.X) + "," + F(v.Y) + "," + F(v.Z);
+			return FromFloat(v.X) + "," + FromFloat(v.Y) + "," + FromFloat(v.Z);
 		}
 
 		private void WriteShader(XmlTextWriter w, XmlShaderNode shader)
@@ -184,7 +211,7 @@ namespace TOOL
 			if(element == "color")
 			{
 				Color c = p.color[0];
-				w.WriteAttributeString("color", F(c.R / 255f) + "," + F(c.G / 255f) + "," + F(c.B / 255f) + "," + F(c.A / 255f));
+				w.WriteAttributeString("color", FromFloat(c.R / 255f) + "," + FromFloat(c.G / 255f) + "," + FromFloat(c.B / 255f) + "," + FromFloat(c.A / 255f));
 			}
 			else if(element == "texture")
 			{
@@ -197,13 +224,13 @@ namespace TOOL
 			{
 				Vector4 v = p.vValue[0];
 				if(p.Class == ParameterClass.Vector)
-					w.WriteAttributeString("value", F(v.X) + "," + F(v.Y) + "," + F(v.Z) + "," + F(v.W));
+					w.WriteAttributeString("value", FromFloat(v.X) + "," + FromFloat(v.Y) + "," + FromFloat(v.Z) + "," + FromFloat(v.W));
 				else if(p.type == ParameterType.Bool)
 					w.WriteAttributeString("value", p.bValue[0].ToString());
 				else
-					w.WriteAttributeString("value", F(p.fValue));
-				w.WriteAttributeString("minClamp", F(p.MinClamp));
-				w.WriteAttributeString("maxClamp", F(p.MaxClamp));
+					w.WriteAttributeString("value", FromFloat(p.fValue));
+				w.WriteAttributeString("minClamp", FromFloat(p.MinClamp));
+				w.WriteAttributeString("maxClamp", FromFloat(p.MaxClamp));
 			}
 			w.WriteEndElement();
 		}
@@ -247,7 +274,7 @@ namespace TOOL
 						if(element.DeclarationType == DeclarationType.Color)
 							values.Append("0x" + ((uint)gs.Read(typeof(uint))).ToString("X8") + " ");
 						for(int j = 0; j < FloatCount(element.DeclarationType); j++)
-							values.Append(F((float)gs.Read(typeof(float))) + " ");
+							values.Append(FromFloat((float)gs.Read(typeof(float))) + " ");
 					}
 					w.WriteElementString("v", values.ToString().Trim());
 				}
@@ -308,12 +335,12 @@ namespace TOOL
 				TOOLFrame frame = (TOOLFrame)node.Tag;
 				w.WriteStartElement("frame");
 				WriteNodeAttributes(w, node);
-				w.WriteAttributeString("position", V(frame.position));
+				w.WriteAttributeString("position", FromVector(frame.position));
 				// SetRotation reads the angles in Z, X, Y order.
 				Vector3 r = frame.rotation;
-				w.WriteAttributeString("rotation", F(r.Z) + "," + F(r.X) + "," + F(r.Y));
-				w.WriteAttributeString("scale", V(frame.scale));
-				w.WriteAttributeString("center", V(frame.center));
+				w.WriteAttributeString("rotation", FromFloat(r.Z) + "," + FromFloat(r.X) + "," + FromFloat(r.Y));
+				w.WriteAttributeString("scale", FromVector(frame.scale));
+				w.WriteAttributeString("center", FromVector(frame.center));
 			}
 			else if(node.Tag is TOOLModel)
 			{
@@ -351,19 +378,19 @@ namespace TOOL
 				WriteNodeAttributes(w, node);
 				w.WriteAttributeString("type", light.type.ToString());
 				w.WriteAttributeString("color", light.lightColor.ToArgb().ToString("X8"));
-				w.WriteAttributeString("direction", V(light.direction));
-				w.WriteAttributeString("position", V(light.position));
-				w.WriteAttributeString("range", F(light.range));
-				w.WriteAttributeString("innerCone", F(light.innerConeAngle));
-				w.WriteAttributeString("outerCone", F(light.outerConeAngle));
+				w.WriteAttributeString("direction", FromVector(light.direction));
+				w.WriteAttributeString("position", FromVector(light.position));
+				w.WriteAttributeString("range", FromFloat(light.range));
+				w.WriteAttributeString("innerCone", FromFloat(light.innerConeAngle));
+				w.WriteAttributeString("outerCone", FromFloat(light.outerConeAngle));
 				w.WriteAttributeString("falloff", light.falloff.ToString());
 				w.WriteAttributeString("spotlightFalloff", light.spotlightFalloff.ToString());
 				w.WriteAttributeString("shadowcaster", light.shadowcaster.ToString());
 				w.WriteAttributeString("projection", light.projection.ToString());
-				w.WriteAttributeString("width", F(light.width));
-				w.WriteAttributeString("height", F(light.height));
-				w.WriteAttributeString("horizFOV", F(light.horizFOV));
-				w.WriteAttributeString("verticalFOV", F(light.verticalFOV));
+				w.WriteAttributeString("width", FromFloat(light.width));
+				w.WriteAttributeString("height", FromFloat(light.height));
+				w.WriteAttributeString("horizFOV", FromFloat(light.horizFOV));
+				w.WriteAttributeString("verticalFOV", FromFloat(light.verticalFOV));
 				if(light.textureNode != null)
 					w.WriteAttributeString("texture", light.textureNode.textureId);
 			}
@@ -373,15 +400,15 @@ namespace TOOL
 				w.WriteStartElement("camera");
 				WriteNodeAttributes(w, node);
 				w.WriteAttributeString("projection", camera.projection.ToString());
-				w.WriteAttributeString("horizFOV", F(camera.horizFOV));
-				w.WriteAttributeString("verticalFOV", F(camera.verticalFOV));
-				w.WriteAttributeString("width", F(camera.width));
-				w.WriteAttributeString("height", F(camera.height));
-				w.WriteAttributeString("zNear", F(camera.zNear));
-				w.WriteAttributeString("zFar", F(camera.zFar));
-				w.WriteAttributeString("from", V(camera.vFrom));
-				w.WriteAttributeString("at", V(camera.vAt));
-				w.WriteAttributeString("up", V(camera.vUp));
+				w.WriteAttributeString("horizFOV", FromFloat(camera.horizFOV));
+				w.WriteAttributeString("verticalFOV", FromFloat(camera.verticalFOV));
+				w.WriteAttributeString("width", FromFloat(camera.width));
+				w.WriteAttributeString("height", FromFloat(camera.height));
+				w.WriteAttributeString("zNear", FromFloat(camera.zNear));
+				w.WriteAttributeString("zFar", FromFloat(camera.zFar));
+				w.WriteAttributeString("from", FromVector(camera.vFrom));
+				w.WriteAttributeString("at", FromVector(camera.vAt));
+				w.WriteAttributeString("up", FromVector(camera.vUp));
 			}
 			else
 			{

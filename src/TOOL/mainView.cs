@@ -2753,6 +2753,7 @@ namespace TOOL
 					Cursor.Current = Cursors.WaitCursor;
 
 					string dir = Path.GetDirectoryName(fileName);
+					XDX20FileParser.CopySceneFiles(dir);
 					Directory.SetCurrentDirectory(dir);
 
 					XDX20FileParser newParser = new XDX20FileParser();

@@ -12,8 +12,7 @@ namespace Microsoft.DirectX.Direct3D
 	public enum Cull { None = 1, Clockwise = 2, CounterClockwise = 3 }
 	public enum DeclarationMethod { Default = 0 }
 	public enum DeclarationType { Float1 = 0, Float2 = 1, Float3 = 2, Float4 = 3, Color = 4, Unused = 17 }
-	// Binormal is the callers' spelling of MDX's BiNormal (same value).
-	public enum DeclarationUsage { Position = 0, BlendWeight = 1, BlendIndices = 2, Normal = 3, TextureCoordinate = 5, Tangent = 6, BiNormal = 7, Binormal = 7, Color = 10 }
+	public enum DeclarationUsage { Position = 0, BlendWeight = 1, BlendIndices = 2, Normal = 3, TextureCoordinate = 5, Tangent = 6, BiNormal = 7, Color = 10 }
 	public enum DepthFormat { D24X8 = 77 }
 	public enum DeviceType { Hardware = 1 }
 	public enum FillMode { WireFrame = 2, Solid = 3 }
@@ -128,7 +127,7 @@ namespace Microsoft.DirectX.Direct3D
 		public Light this[int index] { get { return lights[index]; } }
 	}
 
-	public sealed class Device : IDisposable
+	public sealed class Device
 	{
 		readonly Transforms transform = new Transforms();
 		readonly RenderStateManager renderState = new RenderStateManager();
@@ -188,7 +187,6 @@ namespace Microsoft.DirectX.Direct3D
 		public void DrawPrimitives(PrimitiveType type, int startVertex, int count) { }
 		public void DrawIndexedPrimitives(PrimitiveType type, int baseVertex, int minVertex, int numVertices, int startIndex, int primCount) { }
 		public void DrawUserPrimitives(PrimitiveType type, int count, object vertexData) { }
-		public void Dispose() { }
 	}
 
 	// Captures and re-applies the device's transforms and viewport.

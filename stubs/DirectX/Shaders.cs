@@ -38,7 +38,7 @@ namespace Microsoft.DirectX.Direct3D
 		public int RegisterIndex { get; internal set; }
 	}
 
-	public sealed class ConstantTable : IDisposable
+	public sealed class ConstantTable
 	{
 		readonly List<ConstantDescription> constants;
 		internal ConstantTable(List<ConstantDescription> constants) { this.constants = constants; }
@@ -76,7 +76,6 @@ namespace Microsoft.DirectX.Direct3D
 		public void SetValue(Device device, EffectHandle effectHandle, Vector4 value) { Find(effectHandle); }
 		public void SetValue(Device device, EffectHandle effectHandle, bool[] value) { Find(effectHandle); }
 		public void SetValue(Device device, EffectHandle effectHandle, float value) { Find(effectHandle); }
-		public void Dispose() { }
 	}
 
 	public sealed class ShaderLoader

@@ -87,7 +87,7 @@ namespace UnityEngine
         Vector3[] m_vertices = new Vector3[0];
         public bool isReadable { get { return true; } }
         // A copy on every read, as in the engine.
-        public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])value.Clone(); } }
+        public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } }
     }
 
     public class MeshFilter : Component

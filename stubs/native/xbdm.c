@@ -13,8 +13,6 @@
 #define ERR_FAILED XBDM_ERR(1)
 #define ERR_NOSUCHFILE XBDM_ERR(2)
 #define ERR_ALREADYEXISTS XBDM_ERR(10)
-#define ERR_DIRNOTEMPTY XBDM_ERR(11)
-#define ERR_NOTSUPPORTED XBDM_ERR(0x100)
 
 #pragma pack(push, 4)
 typedef struct {
@@ -64,8 +62,6 @@ static uint32_t errno_status(void)
 {
 	if (errno == EEXIST)
 		return ERR_ALREADYEXISTS;
-	if (errno == ENOTEMPTY)
-		return ERR_DIRNOTEMPTY;
 	if (errno == ENOENT || errno == ENOTDIR)
 		return ERR_NOSUCHFILE;
 	return ERR_FAILED;
@@ -107,14 +103,6 @@ uint32_t DmSendFileA(const char *src, const char *dst)
 		fwrite(buf, 1, got, out);
 	fclose(in);
 	return fclose(out) == 0 ? XBDM_OK : ERR_FAILED;
-}
-
-uint32_t DmDeleteFile(const char *name, int isDir)
-{
-	char path[4096];
-	if (!console_path(name, path, sizeof path))
-		return ERR_NOSUCHFILE;
-	return (isDir ? rmdir(path) : unlink(path)) == 0 ? XBDM_OK : errno_status();
 }
 
 uint32_t DmGetFileAttributes(const char *name, DM_FILE_ATTRIBUTES *attr)
@@ -191,15 +179,3 @@ uint32_t DmSendCommand(void *connection, const char *command, char *response, ui
 	}
 	return XBDM_OK;
 }
-
-/* Calls the program does not make: no console work behind them. */
-uint32_t DmSetXboxName(const char *name) { return ERR_NOTSUPPORTED; }
-uint32_t DmSetXboxNameNoRegister(const char *name) { return ERR_NOTSUPPORTED; }
-uint32_t DmReboot(uint32_t flags) { return ERR_NOTSUPPORTED; }
-uint32_t DmGo(void) { return ERR_NOTSUPPORTED; }
-uint32_t DmScreenShot(const char *fileName) { return ERR_NOTSUPPORTED; }
-uint32_t DmGetDiskFreeSpace(const char *drive, void *availToCaller, void *total, void *free) { return ERR_NOTSUPPORTED; }
-uint32_t DmWalkDir(uint32_t **walk, const char *dir, DM_FILE_ATTRIBUTES *attr) { return ERR_NOTSUPPORTED; }
-uint32_t DmCloseDir(uint32_t *walk) { return ERR_NOTSUPPORTED; }
-uint32_t DmOpenNotificationSession(uint32_t flags, void *session) { return ERR_NOTSUPPORTED; }
-uint32_t DmSetTitle(const char *dir, const char *title, const char *cmdLine) { return ERR_NOTSUPPORTED; }

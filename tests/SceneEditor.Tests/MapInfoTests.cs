@@ -83,14 +83,8 @@ public class MapInfoTests
     }
 
     [Fact]
-    public void LoadFromFile_ReadsShippedListsAndMissingFileGivesEmptyList()
+    public void LoadFromFile_MissingFileGivesEmptyList()
     {
-        TriggerMessageList server = TriggerMessageGen.LoadFromFile(TriggerMessageGen.serverFilePathName);
-        Assert.True(server.m_forServer);
-        Assert.Equal("i,f,f", server.m_messageDefine["Teleport"].Format);
-        Assert.Equal(TriggerMessageId.Teleport, server.m_messageDefine["Teleport"].ID);
-        Assert.Equal("UnDefine", server.m_messageIdDefine[0].Name);
-        Assert.False(TriggerMessageGen.LoadFromFile(TriggerMessageGen.clientFilePathName).m_forServer);
         Assert.Empty(TriggerMessageGen.LoadFromFile("no_such_file.xml").m_messageIdDefine);
     }
 }

@@ -90,6 +90,11 @@ public class SceneEditorJobsTests : IDisposable
         Assert.Equal(TriggerVolume.VolumeType.Box, door.GetComponent<Trigger>().m_volumeType);
         Assert.Equal(10f, GameObject.Find("WayPoint2").transform.position.x);
         Assert.Equal("WayPoint2", GameObject.Find("WayPoint1").GetComponent<WayPoint>().m_neighbors.Single().name);
+        File.Delete(File_(MapInfo + "map1_MapInfo.bytes"));
+        Host("menu:Selrifen/SceneEditor/ExportOneScene");
+        byte[] data = File.ReadAllBytes(File_(MapInfo + "map1_MapInfo.bytes"));
+        Assert.Equal("SCEN", System.Text.Encoding.ASCII.GetString(data, 0, 4));
+        Assert.Equal(1, BitConverter.ToInt32(data, 16));
     }
 
     [Fact]
@@ -97,15 +102,6 @@ public class SceneEditorJobsTests : IDisposable
     {
         Assert.Contains("No map info file to load", Run("click:Load"));
         Assert.Equal(0, SceneEditorSystem.instance.ServerRoot.transform.childCount);
-    }
-
-    [Fact]
-    public void ExportOneScene_WritesTheMapInfoOfTheOpenScene()
-    {
-        Run("click:SphereTrigger", "menu:Selrifen/SceneEditor/ExportOneScene");
-        byte[] data = File.ReadAllBytes(File_(MapInfo + "map1_MapInfo.bytes"));
-        Assert.Equal("SCEN", System.Text.Encoding.ASCII.GetString(data, 0, 4));
-        Assert.Equal(1, BitConverter.ToInt32(data, 16));
     }
 
     [Fact]
@@ -182,13 +178,14 @@ public class SceneEditorJobsTests : IDisposable
     {
         string[] buttons = { "BoxTrigger", "SphereTrigger", "ContinuousTrigger", "CollectionStub", "UseableObjStub", "SpawnPoint",
             "WayPoint", "MonsterStub", "NpcStub", "SoundStub", "CameraBounder", "DynamicBlocker" };
-        Run(buttons.Select(b => "click:" + b).ToArray());
+        Run(new[] { "object:Ground", "add:BoxCollider", "layer:Terrain" }.Concat(buttons.Select(b => "click:" + b)).ToArray());
         Transform root = SceneEditorSystem.instance.ServerRoot.transform;
         Assert.Equal(12, root.childCount);
         Assert.Equal(new[] { "Trigger1", "Trigger2", "Trigger3", "CollectionStub1", "UseableObjStub1", "SpawnPoint1",
             "WayPoint1", "MonsterStub1", "NpcStub1", "SoundStub1", "CameraBounder1", "DynamicBlocker1" },
             Enumerable.Range(0, 12).Select(i => root.GetChild(i).name));
         Assert.Equal(TriggerVolume.VolumeType.Sphere, root.GetChild(1).GetComponent<Trigger>().m_volumeType);
+        Assert.Equal(0.61f, GameObject.Find("WayPoint1").transform.position.y, 3);
         Assert.NotNull(Selection.activeGameObject.GetComponent<DynamicBlocker>());
     }
 

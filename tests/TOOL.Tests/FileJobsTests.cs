@@ -97,7 +97,13 @@ public class FileJobsTests
 	[Fact]
 	public void OpenImportsAnXdxAndBringsBackASavedScene()
 	{
+		// The red material takes a diffuse texture from beside the .xdx.
+		File.WriteAllText(xdx, XDX20FileParserTests.Xdx.Replace("<stream", @"<textureState texture=""t"" map=""DIFFUSE""/><stream")
+			.Replace("</XDX>", @"<texture id=""t"" source=""a.bmp""/></XDX>"));
+		using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(2, 2))
+			bmp.Save(Path.Combine(dir, "a.bmp"), System.Drawing.Imaging.ImageFormat.Bmp);
 		Run("menuFileOpenScene_Click", "Open", xdx);
+		File.Delete(Path.Combine(mainView.MediaDirectory, "a.bmp")); // the import's copy in the media folder
 		Assert.Equal(Imported, Names(View.rootNode));
 		Assert.Equal(3, ((GEMMesh)View.rootNode.Nodes[2].Nodes[0].Nodes[0].Nodes[0].Tag).baseMesh.vertexCount);
 		// The ubershader's constants and selectors show as the material's parameters.
@@ -114,12 +120,15 @@ public class FileJobsTests
 		View.rootNode.Nodes[1].Checked = false;
 		red.SetParameter("cSpecularExponent", 32.5f);
 		string before = XDX20FileParserTests.Describe(View.rootNode);
-		string file = Path.Combine(dir, "scene.xedx");
+		// Saved into another folder, which then holds the shaders and the texture too.
+		string file = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "other")).FullName, "scene.xedx");
 		Run("menuFileSaveAsScene_Click", "Save", file);
+		Editor.Get<TreeView>(View, "sceneGraphTree").SelectedNode = View.rootNode.Nodes[2].Nodes[0].Nodes[0].Nodes[0].Nodes[0];
 		Editor.Click("menuFileNewScene_Click");
 
 		Run("menuFileOpenScene_Click", "Open", file);
 		Assert.Equal(before, XDX20FileParserTests.Describe(View.rootNode));
+		Assert.NotNull(((XmlTextureNode)XmlTextureNode.TextureList["red:t"]).d3dTexture);
 		Assert.Equal("Scene Editor - " + file, View.Text);
 		Assert.Equal(2, DXWindow.lights.Count);
 		Assert.Single(DXWindow.cameras);

@@ -25,21 +25,25 @@ public class PreviewJobsTests
 	{
 		mainView.BaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 		if (frame == null)
-		{
-			Editor.Call(Editor.View, "ResetTool", false);
-			string dir = Path.Combine(Path.GetTempPath(), "preview" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			File.WriteAllText(Path.Combine(dir, "tri.xdx"), Xdx);
-			TreeNode node = new TreeNode();
-			new TOOLFrame(node, Path.Combine(dir, "tri.xdx"), Editor.View.rootNode);
-			node.Checked = true;
-			Editor.View.rootNode.Nodes.Add(node);
-			frame = node.Nodes[0];
-		}
+			frame = NewSceneWithTriangle();
 		// A standard view, then one frame so the view inverse follows the camera, as the render loop does.
 		Editor.Click("menuMouseModeRotateCamera_Click");
 		Editor.Click("menuViewPerspective_Click");
 		Render();
+	}
+
+	// A new scene, as File > New makes it, with the triangle's frame under Root.
+	static TreeNode NewSceneWithTriangle()
+	{
+		Editor.Call(Editor.View, "ResetTool", false);
+		string dir = Path.Combine(Path.GetTempPath(), "preview" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "tri.xdx"), Xdx);
+		TreeNode node = new TreeNode();
+		new TOOLFrame(node, Path.Combine(dir, "tri.xdx"), Editor.View.rootNode);
+		node.Checked = true;
+		Editor.View.rootNode.Nodes.Add(node);
+		return node.Nodes[0];
 	}
 
 	static XmlCameraNode Camera { get { return ((GEMCamera)((TreeNode)DXWindow.cameras[0]).Tag).baseCamera; } }
@@ -61,10 +65,15 @@ public class PreviewJobsTests
 	[Fact]
 	public void ZoomAllFramesTheScenesBoundingSphere()
 	{
+		// The new scene's default camera has the Zoom Default view, whose direction and up Zoom All keeps.
+		frame = NewSceneWithTriangle();
+		AssertNear(new Vector3(0, 0, 1), Camera.vAt - Camera.vFrom);
+		Render();
 		Editor.Click("menuViewZoomAll_Click");
 
 		AssertNear(new Vector3(10, 0, 0), Camera.vAt);
-		Assert.Equal(7.5f, (Camera.vFrom - Camera.vAt).Length(), 3);
+		AssertNear(new Vector3(10, 0, -7.5f), Camera.vFrom);
+		AssertNear(new Vector3(0, -1, 0), Camera.vUp);
 	}
 
 	[Fact]
