@@ -44,7 +44,9 @@ namespace SceneEditor
                     Editor.CollectionStub stub = target as Editor.CollectionStub;
                     if (stub == null || m_info == null)
                         return;
+                    m_stub.Update();
                     EditorGUILayout.PropertyField(m_debugShow);
+                    m_stub.ApplyModifiedProperties();
 
                     // A typed ID is applied only if collectionInfos has it. Any other value is
                     // dropped, and the field shows stub.m_id again on the next repaint.
