@@ -302,6 +302,11 @@ namespace SceneEditor.Proxy.Editor
                     WayPoint tmp_wp1 = wp_obj.AddComponent<WayPoint>();
                     tmp_wp1.m_id = node.index;
                 }
+                else if (wp_obj.GetComponent<WayPoint>() == null)
+                {
+                    WayPoint tmp_wp2 = wp_obj.AddComponent<WayPoint>();
+                    tmp_wp2.m_id = node.index;
+                }
                 wp_obj.transform.parent = wpd.transform;
                 wp_obj.transform.rotation = Quaternion.identity;
                 wp_obj.transform.localScale = Vector3.one;
