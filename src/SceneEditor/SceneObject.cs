@@ -826,36 +826,40 @@ namespace SceneEditor
 
             public override bool Intersect(Vector3 point)
             {
-                // Compares the point with the collider's local center. The test is only correct
-                // when the object sits at the world origin with no rotation or scale.
-                float sqrLength = (point - this.center).sqrMagnitude;
+                // Compares the point with the collider's center converted to world space.
+                Vector3 worldCenter = m_collider.transform.TransformPoint(this.center);
+                float sqrLength = (point - worldCenter).sqrMagnitude;
                 return (sqrLength <= (radius * radius));
             }
 
             /// <summary>
             /// Approximate test: the unit direction between the centers is scaled so its largest
-            /// component is 1 and multiplied by half the box extents, and the result is used as the
-            /// box's reach. The division assumes that largest component is not zero, which fails
-            /// when the centers coincide.
+            /// absolute component is 1 and multiplied by the box extents, and the result is used as
+            /// the box's reach. Coinciding centers count as overlapping.
             /// </summary>
             public override bool Intersect(Bounds bounds)
             {
-                Vector3 centerOffset = center - bounds.center;
+                Vector3 centerOffset = m_collider.transform.TransformPoint(center) - bounds.center;
                 float k = centerOffset.magnitude;
-                centerOffset.Normalize();
-                if (centerOffset.x >= centerOffset.y && centerOffset.x >= centerOffset.z)
+                if (k == 0f)
                 {
-                    centerOffset /= centerOffset.x;
+                    return true;
                 }
-                else if (centerOffset.y >= centerOffset.x && centerOffset.y >= centerOffset.z)
+                centerOffset.Normalize();
+                Vector3 absOffset = new Vector3(Math.Abs(centerOffset.x), Math.Abs(centerOffset.y), Math.Abs(centerOffset.z));
+                if (absOffset.x >= absOffset.y && absOffset.x >= absOffset.z)
                 {
-                    centerOffset /= centerOffset.y;
+                    centerOffset /= absOffset.x;
+                }
+                else if (absOffset.y >= absOffset.x && absOffset.y >= absOffset.z)
+                {
+                    centerOffset /= absOffset.y;
                 }
                 else
                 {
-                    centerOffset /= centerOffset.z;
+                    centerOffset /= absOffset.z;
                 }
-                Vector3 extents = bounds.extents * 0.5f;
+                Vector3 extents = bounds.extents;
                 centerOffset.x *= extents.x;
                 centerOffset.y *= extents.y;
                 centerOffset.z *= extents.z;
