@@ -25,7 +25,7 @@ namespace SceneEditor
 
                 for (int i = 0; i < m_neighbors.Count; ++i)
                 {
-                    WayPoint point = m_neighbors[i].GetComponent<WayPoint>();
+                    WayPoint point = m_neighbors[i] ? m_neighbors[i].GetComponent<WayPoint>() : null;
                     Gizmos.color = Color.red;
                     if (point && point != null)
                     {
