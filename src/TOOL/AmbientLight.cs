@@ -368,14 +368,22 @@ namespace TOOL
 			}
 		}
 		/// <summary>
-		/// Setting Value here is not guarded, so each change raises ValueChanged, which writes the
-		/// position back and marks the scene edited.
+		/// Setting Value here is guarded, so loading the new position neither writes it back nor
+		/// marks the scene edited.
 		/// </summary>
 		public void ApplyLightNode(Object lightNode, LightInfoEventArgs lightEvent)
 		{
-			this.numericUpDownAmbientPosX.Value = (decimal)(lightEvent.LightNode.position.X);
-			this.numericUpDownAmbientPosY.Value = (decimal)(lightEvent.LightNode.position.Y);
-			this.numericUpDownAmbientPosZ.Value = (decimal)(lightEvent.LightNode.position.Z);
+			UpdateEnable = false;
+			try
+			{
+				this.numericUpDownAmbientPosX.Value = (decimal)(lightEvent.LightNode.position.X);
+				this.numericUpDownAmbientPosY.Value = (decimal)(lightEvent.LightNode.position.Y);
+				this.numericUpDownAmbientPosZ.Value = (decimal)(lightEvent.LightNode.position.Z);
+			}
+			finally
+			{
+				UpdateEnable = true;
+			}
 		}
 
 		public GroupBox ambientLightBox
