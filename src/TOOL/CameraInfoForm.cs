@@ -114,8 +114,7 @@ namespace TOOL
             // Subscribing comes after population so that no camera change event reaches
             // ApplyCameraNode before the controls hold the camera's values.
             UpdateEnable = true;
-            // The handler keeps this form reachable from the camera node. No unsubscribe is shown,
-            // so the form stays referenced after it closes.
+            // The handler keeps this form reachable from the camera node until Dispose removes it.
             Subscribe(gCamera.baseCamera);
         }
 
@@ -126,6 +125,7 @@ namespace TOOL
         {
             if (disposing)
             {
+                gCamera.baseCamera.OnCameraChanged -= new XmlCameraNode.CameraChangedHandler(this.ApplyCameraNode);
                 if (components != null)
                 {
                     components.Dispose();
