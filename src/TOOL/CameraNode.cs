@@ -153,7 +153,7 @@ namespace TOOL {
             get { Vector3 rtnVal = ViewAt; rtnVal.TransformCoordinate( LocalTransform ); return rtnVal; }
         }
         public Vector3 worldViewUp {
-            get { Vector3 rtnVal = ViewUp; rtnVal.TransformCoordinate( LocalTransform ); return rtnVal; }
+            get { Vector3 rtnVal = ViewUp; rtnVal.TransformNormal( LocalTransform ); return rtnVal; }
         }
         #endregion // Properties
     }
