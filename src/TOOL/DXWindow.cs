@@ -571,10 +571,9 @@ namespace TOOL
 			string pixelShaderProfile = ShaderLoader.GetPixelShaderProfile(D3DDevice);
 			string vertexShaderProfile = ShaderLoader.GetVertexShaderProfile(D3DDevice);
 
-			// Both profiles must begin with ps_2 or vs_2. This also rejects any profile whose
-			// prefix differs, not only older ones.
-			if(pixelShaderProfile == null || pixelShaderProfile.Substring(0, 4) != "ps_2" ||
-				vertexShaderProfile == null || vertexShaderProfile.Substring(0, 4) != "vs_2")
+			// Both profiles must be at least ps_2 and vs_2; newer versions are accepted.
+			if(pixelShaderProfile == null || String.CompareOrdinal(pixelShaderProfile.Substring(0, 4), "ps_2") < 0 ||
+				vertexShaderProfile == null || String.CompareOrdinal(vertexShaderProfile.Substring(0, 4), "vs_2") < 0)
 			{
 				mainView.ErrorMessage("Could not create a hardware vertex processing device for D3D Window." + 
 					"\nYou must be running with a video card capable of at least Vertex Shader 2.0" + 
