@@ -147,7 +147,7 @@ namespace TOOL
 		public static void ResetDrawStates()
 		{
 			DXWindow.d3dDevice.TextureState[0].ColorOperation = TextureOperation.Modulate;
-			DXWindow.d3dDevice.TextureState[0].ColorArgument1 = TextureArgument.Diffuse;
+			DXWindow.d3dDevice.TextureState[0].ColorArgument1 = TextureArgument.TextureColor;
 
 			// A value of -1 is 0xFFFFFFFF, opaque white. Lighting is re-enabled only in
 			// fixed-function mode.
@@ -259,10 +259,10 @@ namespace TOOL
 				}
 				#endregion
 
-				// Each list is built only while it is null, so it is filled from the first vertex
-				// buffer in the dictionary and cached on the mesh. Later buffers still run the
-				// draw code below, but they index these same cached lists.
-				if (gMesh.points == null)
+				// Each list is cached on the mesh when it has a single vertex buffer. A mesh with
+				// several buffers rebuilds the lists from each buffer before drawing it.
+				bool rebuildLists = gMesh.baseMesh.vertexBuffers.Count > 1;
+				if (gMesh.points == null || rebuildLists)
 				{
 					ArrayList points = new ArrayList();
 
@@ -305,12 +305,12 @@ namespace TOOL
 						#endregion
 					}
 
-					// An empty list is stored when there is no position element, so this mesh is
-					// never scanned again.
+					// An empty list is stored when there is no position element, so a single-buffer
+					// mesh is never scanned again.
 					gMesh.points = points;
 				}
 
-				if (gMesh.normals == null)
+				if (gMesh.normals == null || rebuildLists)
 				{
 					ArrayList normals = new ArrayList();
 
@@ -353,7 +353,7 @@ namespace TOOL
 					gMesh.normals = normals;
 				}
 
-				if (gMesh.binormals == null)
+				if (gMesh.binormals == null || rebuildLists)
 				{
 					ArrayList binormals = new ArrayList();
 
@@ -394,7 +394,7 @@ namespace TOOL
 					gMesh.binormals = binormals;
 				}
 			
-				if (gMesh.tangents == null)
+				if (gMesh.tangents == null || rebuildLists)
 				{
 					ArrayList tangents = new ArrayList();
 
