@@ -247,9 +247,9 @@ namespace TOOL{
 				}
 
 				GLYPH_ATTR currGlyph;
-				// A character equal to MaxGlyph passes this test but is one past the table's end;
-				// codes above it and untranslated ones fall back to glyph 0.
-				if ( glyphIndex > this.MaxGlyph ||  this.TranslatorTable[glyphIndex]==0)
+				// Codes at or above MaxGlyph lie past the table's end; they and untranslated
+				// ones fall back to glyph 0.
+				if ( glyphIndex >= this.MaxGlyph ||  this.TranslatorTable[glyphIndex]==0)
 					currGlyph = this.Glyphs[0];
 				else
 					currGlyph = this.Glyphs[this.TranslatorTable[glyphIndex]];
@@ -369,11 +369,12 @@ namespace TOOL{
 		{
 			if (this.NestedBeginCount == 0)
 			{
-				// SavedState is static, so it is captured once for all fonts and kept from the
-				// first Begin onward.
-				if (this.SaveState && SavedState == null)
+				// SavedState is static, so it is created once for all fonts and captured again
+				// at every outermost Begin.
+				if (this.SaveState)
 				{
-					SavedState = new StateBlock(DXWindow.d3dDevice,StateBlockType.All);
+					if (SavedState == null)
+						SavedState = new StateBlock(DXWindow.d3dDevice,StateBlockType.All);
 					SavedState.Capture();
 				}
 				this.ViewMatrix = DXWindow.d3dDevice.Transform.View;
