@@ -21,7 +21,7 @@ namespace TOOL
 			{
 				//Strip off array
 				if(name.IndexOf("[") != -1)
-					name = name.Substring(0, name.Length-1);
+					name = name.Substring(0, name.IndexOf("["));
 
 				if(((EngineParameters)i).ToString() == name)
 					return true;
