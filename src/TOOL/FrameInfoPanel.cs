@@ -1002,12 +1002,12 @@ namespace TOOL{
 			dData.Scale.Z = LocalMtxData3.Length();
 			LocalMtxData3.Normalize();
 			// A negative triple product means the basis is mirrored. All three axes and the
-			// translation are negated, so the scale lengths stay positive.
+			// scale values are negated.
 			if (Vector3.Dot(LocalMtxData1, Vector3.Cross(LocalMtxData2, LocalMtxData3)) < 0){
 				LocalMtxData1 = -LocalMtxData1;
 				LocalMtxData2 = -LocalMtxData2;
 				LocalMtxData3 = -LocalMtxData3;
-				dData.Translation = dData.Translation * -1;
+				dData.Scale = dData.Scale * -1;
 			}
 			// Asin only returns values in [-pi/2, pi/2], so roll is always reported within ±90
 			// degrees.
