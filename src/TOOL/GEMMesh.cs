@@ -352,9 +352,9 @@ namespace TOOL
 					// twice per pass, so the body runs once per face.
 					for (int owningPolyCount = owningPoly; owningPolyCount >= 3; owningPolyCount--)
 					{
-						int i0 = indexBuffer[(face*owningPoly) + 0];
-						int i1 = indexBuffer[(face*owningPoly) + 1];
-						int i2 = indexBuffer[(face*owningPoly) + 2];
+						int i0 = indexBuffer[sm1.start + (face*owningPoly) + 0];
+						int i1 = indexBuffer[sm1.start + (face*owningPoly) + 1];
+						int i2 = indexBuffer[sm1.start + (face*owningPoly) + 2];
 					
 						owningPolyCount--;
 
