@@ -267,7 +267,10 @@ namespace TOOL
 				// Is this a directory, and do we need to recurse into sub folders?
 				if( System.IO.Directory.Exists(entry) )
 				{
-					NumFilesCopied += this.CopyDirectory(entry, Dest + System.IO.Path.GetFileName(entry));
+					short SubFilesCopied = this.CopyDirectory(entry, Dest + System.IO.Path.GetFileName(entry));
+					if( SubFilesCopied == 0 && System.IO.Directory.GetFiles(entry, "*", System.IO.SearchOption.AllDirectories).Length != 0 )
+						return 0;
+					NumFilesCopied += SubFilesCopied;
 					continue;
 				}
 				if(this.CopyFile(entry,Dest + System.IO.Path.GetFileName(entry),true))
