@@ -56,6 +56,8 @@ namespace TOOL
 			{
 				this.numericUpDownMinClamp.Enabled = true;
 				this.numericUpDownMaxClamp.Enabled = true;
+				numericUpDownScalar.Maximum = numericUpDownMaxClamp.Value;
+				numericUpDownScalar.Minimum = numericUpDownMinClamp.Value;
 			}else
 			{
 				this.numericUpDownMinClamp.Enabled = false;
