@@ -31,6 +31,10 @@ namespace TOOL
 		/// and disposed.
 		/// </summary>
 		private static TextureEdit textureEdit = null;
+		/// <summary>
+		/// The panel whose handler is currently attached to the shared editor.
+		/// </summary>
+		private static MaterialTexture subscribedPanel = null;
 
 		public MaterialTexture(XmlTextureNode tNode)
 		{
@@ -206,7 +210,10 @@ namespace TOOL
 
 		private void Subscribe(TextureEdit textureDialog)
 		{
+			if(subscribedPanel != null)
+				textureDialog.OnTextureChanged -= new TextureEdit.TextureChangedHandler(subscribedPanel.ApplyTexture);
 			textureDialog.OnTextureChanged += new TextureEdit.TextureChangedHandler(ApplyTexture);
+			subscribedPanel = this;
 		}
 
 		public void ApplyTexture(object texNode, TextureInfoEventArgs e)
@@ -237,8 +244,8 @@ namespace TOOL
 			}else
 			{
 				textureEdit.Reset(textureNode);
-				// Subscribes again on every click, so ApplyTexture gets added to the shared editor
-				// once per click, and a second panel's handler is added next to any earlier one.
+				// Subscribes again on every click; the previously attached panel's handler is
+				// removed first, so only this panel receives texture changes.
 				Subscribe(textureEdit);
 			}
 			textureEdit.Focus();
