@@ -85,8 +85,8 @@ namespace TOOL
 			numericUpDownVectorY.Value = (decimal) parameter.vValue[0].Y;
 			numericUpDownVectorZ.Value = (decimal) parameter.vValue[0].Z;
 
-			// The clamp bounds are loaded, but the component controls keep their designer range
-			// until the clamp checkbox is toggled.
+			// The clamp bounds are loaded, and when clamping is on the component controls are
+			// narrowed to them.
 			numericUpDownMinClamp.Value = (decimal) parameter.MinClamp;
 			numericUpDownMaxClamp.Value = (decimal) parameter.MaxClamp;
 			checkBoxClamp.Checked = parameter.useClamp;
@@ -100,6 +100,13 @@ namespace TOOL
 			{
 				numericUpDownMinClamp.Enabled = true;
 				numericUpDownMaxClamp.Enabled = true;
+
+				numericUpDownVectorX.Maximum = numericUpDownVectorY.Maximum = 
+					numericUpDownVectorZ.Maximum = numericUpDownVectorW.Maximum = 
+					numericUpDownMaxClamp.Value;
+				numericUpDownVectorX.Minimum = numericUpDownVectorY.Minimum = 
+					numericUpDownVectorZ.Minimum = numericUpDownVectorW.Minimum = 
+					numericUpDownMinClamp.Value;
 			}
 
 			// Handlers act on user input only from here on.
