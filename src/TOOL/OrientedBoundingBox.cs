@@ -88,7 +88,7 @@ namespace TOOL
 				}
 				else
 				{
-					v.Z = (q - p) / r;
+					v.Z = -(p * v.X + q * v.Y) / r;
 				}
 			}
 
