@@ -378,13 +378,16 @@ namespace TOOL {
         }
 
         /// <summary>
-        /// Only position is copied back. These assignments fire ValueChanged, and with UpdateEnable
-        /// true each one writes the whole vector back to the light.
+        /// Only position is copied back. These assignments fire ValueChanged, so UpdateEnable
+        /// is held false while they run and nothing is written back to the light.
         /// </summary>
         public void ApplyLightNode(object lightNode, LightInfoEventArgs lightEvent) {
+            bool wasEnabled = UpdateEnable;
+            UpdateEnable = false;
             this.numericUpDownPointlightPosX.Value = (decimal)lightEvent.LightNode.position.X;
             this.numericUpDownPointlightPosY.Value = (decimal)lightEvent.LightNode.position.Y;
             this.numericUpDownPointlightPosZ.Value = (decimal)lightEvent.LightNode.position.Z;
+            UpdateEnable = wasEnabled;
         }
 
         public delegate void LightChangedTypeHandler(object lightNode, LightInfoEventArgs lightType);
