@@ -82,11 +82,11 @@ namespace TOOL
             numericUpDownProjectedPosZ.Value = (decimal)lightNode.position.Z;
             panelProjectedColor.BackColor = lightNode.lightColor;
             // Direction is held in radians and shown in degrees; 57.295776 is 180/pi. For example,
-            // a stored yaw of 1.5708 shows as about 90 degrees. The value must fall inside the
-            // control's range (yaw and roll 0 to 360, pitch -90 to 90), or setting Value throws.
-            numericUpDownProjectedYaw.Value = (decimal)(lightNode.direction.Y*57.295776f);
+            // a stored yaw of 1.5708 shows as about 90 degrees. Yaw and roll are wrapped into the
+            // control's range of 0 to 360; pitch must fall inside -90 to 90, or setting Value throws.
+            numericUpDownProjectedYaw.Value = (decimal)(((lightNode.direction.Y*57.295776f) % 360f + 360f) % 360f);
             numericUpDownProjectedPitch.Value = (decimal)(lightNode.direction.X*57.295776f);
-            numericUpDownProjectedRoll.Value = (decimal)(lightNode.direction.Z*57.295776f);  
+            numericUpDownProjectedRoll.Value = (decimal)(((lightNode.direction.Z*57.295776f) % 360f + 360f) % 360f);  
             checkProjectedShadow.Checked = lightNode.shadowcaster;
             numericUpDownProjectedRange.Value = (decimal)lightNode.range;
 
@@ -733,19 +733,20 @@ namespace TOOL
 
         /// <summary>
         /// Called when the light node reports a change from outside this panel. Only position, yaw
-        /// and pitch are copied back. UpdateEnable is not cleared here, so each assignment runs its
-        /// ValueChanged handler, rebuilds the vector from the controls and writes it to the node
-        /// again.
+        /// and pitch are copied back. UpdateEnable is cleared while they are copied, so the
+        /// ValueChanged handlers do not write partly refreshed vectors back into the node.
         /// </summary>
         public void ApplyLightNode(object lightNode, LightInfoEventArgs lightEvent)
         {
+            UpdateEnable = false;
             numericUpDownProjectedPosX.Value = (decimal)lightEvent.LightNode.position.X;
             numericUpDownProjectedPosY.Value = (decimal)lightEvent.LightNode.position.Y;
             numericUpDownProjectedPosZ.Value = (decimal)lightEvent.LightNode.position.Z;
             // Roll is not refreshed here, so the roll control keeps its last value. The next
             // rotation edit writes that value back into direction.Z.
-            numericUpDownProjectedYaw.Value = (decimal)(lightEvent.LightNode.direction.Y * 57.295776f);
+            numericUpDownProjectedYaw.Value = (decimal)(((lightEvent.LightNode.direction.Y * 57.295776f) % 360f + 360f) % 360f);
             numericUpDownProjectedPitch.Value = (decimal)(lightEvent.LightNode.direction.X * 57.295776f);
+            UpdateEnable = true;
         }
 
         public void Subscribe(XmlLightNode lightNode)
