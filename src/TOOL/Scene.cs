@@ -155,9 +155,8 @@ namespace TOOL
 				DXWindow.d3dDevice.SetPixelShaderConstant(1, vd);
 				
 				// FFP eye position in model space
-				Vector4 vp = new Vector4(DXWindow.ffpCameraPosition.X, DXWindow.ffpCameraPosition.Y, DXWindow.ffpCameraPosition.Z, 0f);
+				Vector4 vp = new Vector4(DXWindow.ffpCameraPosition.X, DXWindow.ffpCameraPosition.Y, DXWindow.ffpCameraPosition.Z, 1f);
 				vp.Transform(wi);
-				vp.Normalize();
 				DXWindow.d3dDevice.SetPixelShaderConstant(2, vp);
 
 				if (DXWindow.ffpDirLightActive)
