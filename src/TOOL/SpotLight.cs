@@ -83,7 +83,7 @@ namespace TOOL
 			// Angles are stored in radians and shown in degrees. For example, 0.5 rad × 57.29578
 			// gives 28.64789°. A value outside a box's Minimum..Maximum throws, for example pitch
 			// outside -90..90.
-			numericUpDownSpotlightYaw.Value = (decimal)(lightNode.direction.Y * (180 / (float)System.Math.PI));
+			numericUpDownSpotlightYaw.Value = (decimal)WrapDegrees(lightNode.direction.Y * (180 / (float)System.Math.PI));
 			numericUpDownSpotlightPitch.Value = (decimal)(lightNode.direction.X * (180 / (float)System.Math.PI));
 			checkSpotlightShadow.Checked = lightNode.shadowcaster;
 			numericUpDownSpotlightRange.Value = (decimal)lightNode.range;
@@ -567,17 +567,24 @@ namespace TOOL
 		}
 
 		/// <summary>
-		/// Handler for moves made outside the panel, such as in the viewport. Setting each Value
-		/// raises that box's ValueChanged handler, which writes the light's position or direction
-		/// again.
+		/// Handler for moves made outside the panel, such as in the viewport. The position and
+		/// rotation handlers are held off while the boxes are set, since the light already holds
+		/// these values.
 		/// </summary>
 		public void ApplyLightNode(object lightNode, LightInfoEventArgs lightEvent)
 		{
+			UpdateEnable = false;
 			numericUpDownSpotlightPosX.Value = (decimal)lightEvent.LightNode.position.X;
 			numericUpDownSpotlightPosY.Value = (decimal)lightEvent.LightNode.position.Y;
 			numericUpDownSpotlightPosZ.Value = (decimal)lightEvent.LightNode.position.Z;
-			numericUpDownSpotlightYaw.Value = (decimal)(lightEvent.LightNode.direction.Y * (180 / (float)System.Math.PI));
+			numericUpDownSpotlightYaw.Value = (decimal)WrapDegrees(lightEvent.LightNode.direction.Y * (180 / (float)System.Math.PI));
 			numericUpDownSpotlightPitch.Value = (decimal)(lightEvent.LightNode.direction.X * (180 / (float)System.Math.PI));
+			UpdateEnable = true;
+		}
+
+		private static float WrapDegrees(float degrees)
+		{
+			return ((degrees % 360) + 360) % 360;
 		}
 
 		/// <summary>
