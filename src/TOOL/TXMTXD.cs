@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 namespace TOOL {
 	public struct TextureNode
 	{	
@@ -105,10 +106,10 @@ namespace TOOL {
 				int r, g, b, a;
 				string[] words =colorValue.Split(delimiterChars);
 				
-				redF=Convert.ToDouble(words[0])*255;
-				greenF=Convert.ToDouble(words[1])*255;
-				blueF=Convert.ToDouble(words[2])*255;
-				alphaF=Convert.ToDouble(words[3])*255;
+				redF=Convert.ToDouble(words[0], CultureInfo.InvariantCulture)*255;
+				greenF=Convert.ToDouble(words[1], CultureInfo.InvariantCulture)*255;
+				blueF=Convert.ToDouble(words[2], CultureInfo.InvariantCulture)*255;
+				alphaF=Convert.ToDouble(words[3], CultureInfo.InvariantCulture)*255;
 			
 				a=(int)alphaF;
 					// An alpha value written on a 0–255 scale is scaled back once, so "255" gives

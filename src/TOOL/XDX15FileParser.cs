@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 using System.Windows.Forms;
 using Microsoft.DirectX;
@@ -1139,7 +1140,7 @@ namespace TOOL
 			string[] ldiffuse = diffuse.Split(delimiter);
 			// Diffuse is read as three 0 to 1 floats scaled to bytes, with alpha fixed at 255. For
 			// example, 0.5 gives 127. Values outside 0 to 1 make FromArgb throw.
-			Color c = Color.FromArgb(255, (int)(255.0f*System.Convert.ToSingle(ldiffuse[0])), (int)(255.0f*System.Convert.ToSingle(ldiffuse[1])), (int)(255.0f*System.Convert.ToSingle(ldiffuse[2])) );
+			Color c = Color.FromArgb(255, (int)(255.0f*System.Convert.ToSingle(ldiffuse[0], CultureInfo.InvariantCulture)), (int)(255.0f*System.Convert.ToSingle(ldiffuse[1], CultureInfo.InvariantCulture)), (int)(255.0f*System.Convert.ToSingle(ldiffuse[2], CultureInfo.InvariantCulture)) );
 
 			Vector3 vpos = new Vector3();
 			if( eNode.HasAttribute("position") )
