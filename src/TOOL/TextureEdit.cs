@@ -942,13 +942,10 @@ namespace TOOL
 			public readonly Microsoft.DirectX.Direct3D.Format d3dFormat;
 		}
 
-		/// <summary>
-		/// The "A8R8G8B8" entry maps to Format.A8B8G8R8.
-		/// </summary>
 		public static TextureFormats[] D3DFormats = 
 			{
 				new TextureFormats("R8G8B8", Microsoft.DirectX.Direct3D.Format.R8G8B8),
-				new TextureFormats("A8R8G8B8", Microsoft.DirectX.Direct3D.Format.A8B8G8R8)
+				new TextureFormats("A8R8G8B8", Microsoft.DirectX.Direct3D.Format.A8R8G8B8)
 			};
 
 		public void Reset(XmlTextureNode tNode)
@@ -1163,6 +1160,7 @@ namespace TOOL
 
 		private void radioButtonRGBTile_CheckedChanged(object sender, System.EventArgs e)
 		{
+			if (!radioButtonRGBTile.Checked) return;
 			mainView.bIsEdited = true;
 			// Clears the other RGB wrap modes and then mirrors all four into the alpha tab. This
 			// handler has no UpdateEnable guard, so it also runs when a change comes from the
@@ -1176,6 +1174,7 @@ namespace TOOL
 
 		private void radioButtonRGBCrop_CheckedChanged(object sender, System.EventArgs e)
 		{
+			if (!radioButtonRGBCrop.Checked) return;
 			mainView.bIsEdited = true;
 			radioButtonRGBEdge.Checked = radioButtonRGBMirror.Checked = radioButtonRGBTile.Checked = false;
 			radioButtonAlphaEdge.Checked = radioButtonRGBEdge.Checked;
@@ -1186,6 +1185,7 @@ namespace TOOL
 
 		private void radioButtonRGBMirror_CheckedChanged(object sender, System.EventArgs e)
 		{
+			if (!radioButtonRGBMirror.Checked) return;
 			mainView.bIsEdited = true;
 			radioButtonRGBCrop.Checked = radioButtonRGBEdge.Checked = radioButtonRGBTile.Checked = false;
 			radioButtonAlphaEdge.Checked = radioButtonRGBEdge.Checked;
@@ -1196,6 +1196,7 @@ namespace TOOL
 
 		private void radioButtonRGBEdge_CheckedChanged(object sender, System.EventArgs e)
 		{
+			if (!radioButtonRGBEdge.Checked) return;
 			mainView.bIsEdited = true;
 			radioButtonRGBCrop.Checked = radioButtonRGBMirror.Checked = radioButtonRGBTile.Checked = false;
 			radioButtonAlphaEdge.Checked = radioButtonRGBEdge.Checked;
@@ -1260,7 +1261,7 @@ namespace TOOL
 
 		private void radioButtonAlphaTile_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if (UpdateEnable)
+			if (UpdateEnable && radioButtonAlphaTile.Checked)
 			{
 				mainView.bIsEdited = true;
 				// Guarded by UpdateEnable, unlike the RGB wrap-mode handlers.
@@ -1274,7 +1275,7 @@ namespace TOOL
 
 		private void radioButtonAlphaMirror_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if (UpdateEnable)
+			if (UpdateEnable && radioButtonAlphaMirror.Checked)
 			{
 				mainView.bIsEdited = true;
 				radioButtonAlphaCrop.Checked = radioButtonAlphaEdge.Checked = radioButtonAlphaTile.Checked = false;
@@ -1287,7 +1288,7 @@ namespace TOOL
 
 		private void radioButtonAlphaCrop_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if (UpdateEnable)
+			if (UpdateEnable && radioButtonAlphaCrop.Checked)
 			{
 				mainView.bIsEdited = true;
 				radioButtonAlphaEdge.Checked = radioButtonAlphaMirror.Checked = radioButtonAlphaTile.Checked = false;
@@ -1300,7 +1301,7 @@ namespace TOOL
 
 		private void radioButtonAlphaEdge_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if (UpdateEnable)
+			if (UpdateEnable && radioButtonAlphaEdge.Checked)
 			{
 				mainView.bIsEdited = true;
 				radioButtonAlphaCrop.Checked = radioButtonAlphaMirror.Checked = radioButtonAlphaTile.Checked = false;

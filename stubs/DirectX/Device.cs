@@ -17,7 +17,7 @@ namespace Microsoft.DirectX.Direct3D
 	public enum DeviceType { Hardware = 1 }
 	public enum FillMode { WireFrame = 2, Solid = 3 }
 	[Flags] public enum Filter { Triangle = 4 }
-	public enum Format { R8G8B8 = 20, A8R8G8B8 = 21, A8B8G8R8 = 32 }
+	public enum Format { R8G8B8 = 20, A8R8G8B8 = 21 }
 	public enum ImageFileFormat { Bmp = 0, Dds = 4 }
 	[Flags] public enum LockFlags { None = 0, NoSystemLock = 2048 }
 	public enum Pool { Default = 0, Managed = 1 }
