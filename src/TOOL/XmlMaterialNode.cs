@@ -843,9 +843,9 @@ namespace TOOL
 				{
 					MaterialParameters.Remove(entry.Key);
 					char[] delimiterChars = {' ', ',', '\t','\r', '\n' };
-					// Consecutive delimiters such as ", " produce empty entries, which shift the
-					// indices and make Convert.ToSingle throw.
-					string[] result = cValue.Split(delimiterChars);
+					// Consecutive delimiters such as ", " would produce empty entries, so those
+					// are dropped.
+					string[] result = cValue.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
 					// The text is read as r, g, b, a in 0..1 and FromArgb takes alpha first, so
 					// result[3] goes first. For example, "1 0.5 0 1" gives A=255, R=255, G=127,
 					// B=0. FromArgb throws for values outside 0..255, so input above 1 or below 0
@@ -872,24 +872,26 @@ namespace TOOL
 					{
 						tex.comment = param.comment;
 						//Add sampler states from the base material
-						XmlMaterialNode baseMaterial = (XmlMaterialNode)BaseMaterialList[this.baseMaterialId];
-						foreach (DictionaryEntry sampState in baseMaterial.MaterialSamplerStates)
+						XmlMaterialNode baseMaterial = (this.baseMaterialId != null) ? (XmlMaterialNode)BaseMaterialList[this.baseMaterialId] : null;
+						if (baseMaterial != null)
 						{
-							SamplerState samplerState = (SamplerState)sampState.Value;
-							string key = (string)sampState.Key;
-							// This is a substring match on the "name:state" key, so a parameter
-							// whose name is contained in another name also picks up that other
-							// sampler's states. Base material states are applied first and this
-							// material's own states after, so the material's values come last.
-							if (key.IndexOf(param.name) != -1)
-								tex.AddSamplerState(samplerState.Name, samplerState.Value);
+							foreach (DictionaryEntry sampState in baseMaterial.MaterialSamplerStates)
+							{
+								SamplerState samplerState = (SamplerState)sampState.Value;
+								string key = (string)sampState.Key;
+								// The sampler name before ':' in the "name:state" key must equal the
+								// parameter name. Base material states are applied first and this
+								// material's own states after, so the material's values come last.
+								if (key.StartsWith(param.name + ":"))
+									tex.AddSamplerState(samplerState.Name, samplerState.Value);
+							}
 						}
 
 						foreach (DictionaryEntry sampState in MaterialSamplerStates)
 						{
 							SamplerState samplerState = (SamplerState)sampState.Value;
 							string key = (string)sampState.Key;
-							if (key.IndexOf(param.name) != -1)
+							if (key.StartsWith(param.name + ":"))
 								tex.AddSamplerState(samplerState.Name, samplerState.Value);
 						}
 					}
@@ -934,8 +936,10 @@ namespace TOOL
 						return true;
 				}
 
-				// This requires a registered base material, otherwise the lookup returns null.
-				XmlMaterialNode baseMaterial = (XmlMaterialNode)BaseMaterialList[this.baseMaterialId];
+				// Without a registered base material only this material's states are checked.
+				XmlMaterialNode baseMaterial = (this.baseMaterialId != null) ? (XmlMaterialNode)BaseMaterialList[this.baseMaterialId] : null;
+				if (baseMaterial == null)
+					return false;
 				foreach (DictionaryEntry entry in baseMaterial.materialRenderStates)
 				{
 					MaterialRenderState state = (MaterialRenderState)entry.Value;
@@ -962,9 +966,10 @@ namespace TOOL
 
 		public BaseTexture GetTexture(string textureId)
 		{
-			// MaterialTextures stores Parameter values, so casting an entry to string throws
-			// InvalidCastException. Only a missing key returns null.
-			string key = (string)MaterialTextures[textureId];
+			// MaterialTextures stores Parameter values under "name:textureId", so the texture
+			// key is the part after the parameter name. A missing key returns null.
+			object entry = MaterialTextures[textureId];
+			string key = (entry != null) ? textureId.Substring(((Parameter)entry).name.Length + 1) : null;
 			if (key != null)
 			{
                 XmlTextureNode textureNode = (XmlTextureNode)XmlTextureNode.TextureList[key];
