@@ -205,6 +205,7 @@ namespace TOOL
 					w.WriteLine(line);
 					line = vsReader.ReadLine();
 				}
+				vsReader.Close();
 			}
 			//Make a file with these definitions
 			using (StreamWriter w = new StreamWriter(Path.GetTempPath()+"temp.psh"))
@@ -218,6 +219,7 @@ namespace TOOL
 					w.WriteLine(line);
 					line = psReader.ReadLine();
 				}
+				psReader.Close();
 			}
 			//Compile or Assemble the vertex and pixel shaders
 			string vBuff,pBuff,errors;
@@ -350,6 +352,7 @@ namespace TOOL
 								scopeState ++;
 							wholeLine = sr.ReadLine();
 						}
+						continue;
 					}
 				}
 				//Parse the line only if it is delcaring a constant
@@ -564,6 +567,7 @@ namespace TOOL
 					wholeLine = sr.ReadLine();
 				}
 			}
+			sr.Close();
 			return(retval);
 		}
 		#endregion
