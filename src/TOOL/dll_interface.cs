@@ -196,7 +196,7 @@ namespace TOOL
     public struct LARGE_INTEGER
     {
         public uint LowPart;
-        public long HighPart;
+        public int HighPart;
     }
 
     /// <summary>
