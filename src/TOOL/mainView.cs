@@ -4512,6 +4512,7 @@ namespace TOOL
 						}
 
 						TreeNode meshNode = FindMeshNode(newNode);
+						if(meshNode == null) return;
 
 						sceneGraphTree.SelectedNode.Nodes.Add(meshNode);
 						TOOLModel model = (TOOLModel)sceneGraphTree.SelectedNode.Tag;

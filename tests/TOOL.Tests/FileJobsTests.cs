@@ -165,6 +165,9 @@ public class FileJobsTests
 
 		Run("menuActionNewChildFileMesh_Click", "Open", file);
 		Run("menuActionNewChildFileMesh_Click", "Open", xdx);
+		// A file that holds no mesh adds nothing.
+		File.WriteAllText(Path.Combine(dir, "empty.xdx"), "<XDX version=\"1.7\"/>");
+		Run("menuActionNewChildFileMesh_Click", "Open", Path.Combine(dir, "empty.xdx"));
 		Assert.Equal("box0(box1(red),box11(red),box111(red))", Names(model));
 		Assert.Equal(3, ((TOOLModel)model.Tag).meshes.Count);
 	}
