@@ -212,8 +212,8 @@ namespace Telnefen.SceneEditor.Logic
 
         /// <summary>
         /// Deletes the files and folders the walk finds, which leaves out anything inside hidden
-        /// folders. Returns true if anything was found. delSelf then removes dirName itself, and
-        /// Directory.Delete requires it to be empty.
+        /// folders. Returns true if anything was found. delSelf then removes dirName itself when
+        /// nothing is left in it.
         /// </summary>
         static public bool RemoveTree(string dirName, bool delSelf = false)
         {
@@ -227,7 +227,7 @@ namespace Telnefen.SceneEditor.Logic
             }
             if (delSelf)
             {
-                if (Directory.Exists(dirName))
+                if (Directory.Exists(dirName) && Directory.GetFileSystemEntries(dirName).Length == 0)
                 {
                     Directory.Delete(dirName);
                 }
@@ -271,7 +271,9 @@ namespace Telnefen.SceneEditor.Logic
                 // children before parents.
                 for (int i = DirList.Count - 1; i >= 0; --i)
                 {
-                    Directory.Delete(DirList[i]);
+                    // A folder that still holds hidden entries is kept, together with them.
+                    if (Directory.GetFileSystemEntries(DirList[i]).Length == 0)
+                        Directory.Delete(DirList[i]);
                 }
             }
         }
