@@ -536,14 +536,14 @@ namespace Telnefen.SceneEditor.Logic
                         if (terrain != null)
                         {
                             Vector3 tsize = terrain.terrainData.size;
+                            Vector3 tpos = terrain.transform.position;
 
                             List<Vector3> bound_points = new List<Vector3>();
-                            // Terrain corners are taken from the origin, not from the terrain's
-                            // transform position.
-                            bound_points.Add(new Vector3(0, 0, 0));
-                            bound_points.Add(new Vector3(0, 0, tsize.z));
-                            bound_points.Add(new Vector3(tsize.x, 0, 0));
-                            bound_points.Add(new Vector3(tsize.x, 0, tsize.z));
+                            // Terrain corners are taken from the terrain's transform position.
+                            bound_points.Add(new Vector3(tpos.x, 0, tpos.z));
+                            bound_points.Add(new Vector3(tpos.x, 0, tpos.z + tsize.z));
+                            bound_points.Add(new Vector3(tpos.x + tsize.x, 0, tpos.z));
+                            bound_points.Add(new Vector3(tpos.x + tsize.x, 0, tpos.z + tsize.z));
                             if (bound_points != null)
                             {
                                 for (int k = 0; k < bound_points.Count; ++k)
