@@ -101,12 +101,7 @@ namespace TOOL
 				numericUpDownMinClamp.Enabled = true;
 				numericUpDownMaxClamp.Enabled = true;
 
-				numericUpDownVectorX.Maximum = numericUpDownVectorY.Maximum = 
-					numericUpDownVectorZ.Maximum = numericUpDownVectorW.Maximum = 
-					numericUpDownMaxClamp.Value;
-				numericUpDownVectorX.Minimum = numericUpDownVectorY.Minimum = 
-					numericUpDownVectorZ.Minimum = numericUpDownVectorW.Minimum = 
-					numericUpDownMinClamp.Value;
+				SetComponentRange(numericUpDownMinClamp.Value, numericUpDownMaxClamp.Value);
 			}
 
 			// Handlers act on user input only from here on.
@@ -489,6 +484,19 @@ namespace TOOL
 		}
 
 		/// <summary>
+		/// Sets the range of all four component boxes.
+		/// </summary>
+		private void SetComponentRange(decimal min, decimal max)
+		{
+			numericUpDownVectorX.Maximum = numericUpDownVectorY.Maximum = 
+				numericUpDownVectorZ.Maximum = numericUpDownVectorW.Maximum = 
+				max;
+			numericUpDownVectorX.Minimum = numericUpDownVectorY.Minimum = 
+				numericUpDownVectorZ.Minimum = numericUpDownVectorW.Minimum = 
+				min;
+		}
+
+		/// <summary>
 		/// Clamping is applied by narrowing the Minimum and Maximum of all four component controls.
 		/// NumericUpDown then pulls any current value into the new range, which raises ValueChanged
 		/// and writes the clamped value to the parameter.
@@ -510,12 +518,7 @@ namespace TOOL
 					numericUpDownMinClamp.Enabled = true;
 					numericUpDownMaxClamp.Enabled = true;
 
-					numericUpDownVectorX.Maximum = numericUpDownVectorY.Maximum = 
-						numericUpDownVectorZ.Maximum = numericUpDownVectorW.Maximum = 
-						numericUpDownMaxClamp.Value;
-					numericUpDownVectorX.Minimum = numericUpDownVectorY.Minimum = 
-						numericUpDownVectorZ.Minimum = numericUpDownVectorW.Minimum = 
-						numericUpDownMinClamp.Value;
+					SetComponentRange(numericUpDownMinClamp.Value, numericUpDownMaxClamp.Value);
 				}
 				else
 				{
@@ -524,12 +527,7 @@ namespace TOOL
 
 					// Turning the clamp off widens the components to plus or minus 100000, which
 					// is narrower than the designer range of plus or minus 1000000.
-					numericUpDownVectorX.Maximum = numericUpDownVectorY.Maximum = 
-						numericUpDownVectorZ.Maximum = numericUpDownVectorW.Maximum = 
-						new decimal(100000);
-					numericUpDownVectorX.Minimum = numericUpDownVectorY.Minimum = 
-						numericUpDownVectorZ.Minimum = numericUpDownVectorW.Minimum = 
-						new decimal(-100000);
+					SetComponentRange(new decimal(-100000), new decimal(100000));
 				}
 				
 				// This repeats the assignment made at the top of the handler.
