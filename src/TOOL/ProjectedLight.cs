@@ -84,9 +84,9 @@ namespace TOOL
             // Direction is held in radians and shown in degrees; 57.295776 is 180/pi. For example,
             // a stored yaw of 1.5708 shows as about 90 degrees. Yaw and roll are wrapped into the
             // control's range of 0 to 360; pitch must fall inside -90 to 90, or setting Value throws.
-            numericUpDownProjectedYaw.Value = (decimal)(((lightNode.direction.Y*57.295776f) % 360f + 360f) % 360f);
+            numericUpDownProjectedYaw.Value = (decimal)WrapDegrees(lightNode.direction.Y*57.295776f);
             numericUpDownProjectedPitch.Value = (decimal)(lightNode.direction.X*57.295776f);
-            numericUpDownProjectedRoll.Value = (decimal)(((lightNode.direction.Z*57.295776f) % 360f + 360f) % 360f);  
+            numericUpDownProjectedRoll.Value = (decimal)WrapDegrees(lightNode.direction.Z*57.295776f);  
             checkProjectedShadow.Checked = lightNode.shadowcaster;
             numericUpDownProjectedRange.Value = (decimal)lightNode.range;
 
@@ -744,9 +744,14 @@ namespace TOOL
             numericUpDownProjectedPosZ.Value = (decimal)lightEvent.LightNode.position.Z;
             // Roll is not refreshed here, so the roll control keeps its last value. The next
             // rotation edit writes that value back into direction.Z.
-            numericUpDownProjectedYaw.Value = (decimal)(((lightEvent.LightNode.direction.Y * 57.295776f) % 360f + 360f) % 360f);
+            numericUpDownProjectedYaw.Value = (decimal)WrapDegrees(lightEvent.LightNode.direction.Y * 57.295776f);
             numericUpDownProjectedPitch.Value = (decimal)(lightEvent.LightNode.direction.X * 57.295776f);
             UpdateEnable = true;
+        }
+
+        private static float WrapDegrees(float degrees)
+        {
+            return ((degrees % 360) + 360) % 360;
         }
 
         public void Subscribe(XmlLightNode lightNode)
