@@ -652,14 +652,14 @@ namespace TOOL
 							ptr.Write(ptrv.Read(typeof(byte)));
 						}
 
-						// The write order is t, then s, then sxt. This is what fills the Tangent,
-						// BiNormal and TexCoord1 slots declared above.
-						ptr.Write(tsA[i].t.X);
-						ptr.Write(tsA[i].t.Y);
-						ptr.Write(tsA[i].t.Z);
+						// The write order is s (the tangent), then t (the binormal), then sxt. This
+						// is what fills the Tangent, BiNormal and TexCoord1 slots declared above.
 						ptr.Write(tsA[i].s.X);
 						ptr.Write(tsA[i].s.Y);
 						ptr.Write(tsA[i].s.Z);
+						ptr.Write(tsA[i].t.X);
+						ptr.Write(tsA[i].t.Y);
+						ptr.Write(tsA[i].t.Z);
 						ptr.Write(tsA[i].sxt.X);
 						ptr.Write(tsA[i].sxt.Y);
 						ptr.Write(tsA[i].sxt.Z);

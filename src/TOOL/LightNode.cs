@@ -108,31 +108,30 @@ namespace TOOL {
                 Vector3 newVector = new Vector3(0.0f, 1.0f, 0.0f);
                 Matrix yaw = Matrix.RotationZ( Direction.Y );
                 Matrix pitch = Matrix.RotationX( Direction.X );
-                // Yaw is applied first, then pitch.
-                Matrix yawpitch = yaw * pitch;
+                // Pitch is applied first, then yaw, so the setter reads the yaw from x and y.
+                Matrix yawpitch = pitch * yaw;
                 newVector.TransformCoordinate(yawpitch);
                 return newVector;
             }
-            // Turns a vector back into yaw and pitch angles. Roll is always 0. The input should be
-            // unit length, because Acos of a value outside [-1,1] gives NaN.
+            // Turns a vector back into yaw and pitch angles. Roll is always 0. Atan2 keeps the sign
+            // of each angle and needs no unit-length input.
             set {
-                //assence of a roll, with y=0 and z=0 (we need a y along the -x to avoid singularities
-                Vector3 testVector = new Vector3(-1.0f, 0.0f, 0.0f);
+                //assence of a roll, with x=0 and z=0 (yaw is measured from +Y, as the getter turns it)
+                Vector3 testVector = new Vector3(0.0f, 1.0f, 0.0f);
                 Vector3 inVector = value;
                 inVector.Z = 0; //this constrains rotation around z axis (roll)
 
-                // Yaw is measured from -X. For example, input (-1,0,0) gives cosine 1 and a yaw of
-                // 0. Acos limits the result to [0, pi], so the sign of the side is lost.
+                // Yaw turns +Y towards -X. For example, input (-1,0,0) gives a yaw of pi/2.
                 float cosine = Vector3.Dot(testVector, inVector);
-                Direction.Y = (float)System.Math.Acos(cosine);
-                Matrix yaw   = Matrix.RotationZ( Direction.Y );
+                Direction.Y = (float)System.Math.Atan2(-inVector.X, cosine);
+                Matrix yaw   = Matrix.RotationZ( -Direction.Y );
                 // Undoes the yaw so that the pitch can be read from the remaining y and z parts.
                 Vector3 xz = Vector3.TransformCoordinate( value, yaw );
                 xz.X = 0.0f;
 
                 testVector = new Vector3(0.0f, 1.0f, 0.0f);
                 cosine = Vector3.Dot(testVector, xz);
-                Direction.X = (float)System.Math.Acos(cosine);
+                Direction.X = (float)System.Math.Atan2(xz.Z, cosine);
                 Direction.Z = 0.0f;
             }
         }

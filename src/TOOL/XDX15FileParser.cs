@@ -1209,7 +1209,7 @@ namespace TOOL
 			}
 			// The light is placed using the frame's local transform only.
 			xlNode.SetLocalTransform( tFrame.localTransform );
-			GEMLight light = new GEMLight( eNode.GetAttribute("id") );
+			GEMLight light = new GEMLight( lightNode.Text );
 			lightNode.Tag = light;
 			treeNode.Nodes.Add( lightNode );
 			DXWindow.lights.Add( lightNode );

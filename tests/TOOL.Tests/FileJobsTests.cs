@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.DirectX;
 using TOOL;
@@ -146,7 +147,14 @@ public class FileJobsTests
 
 		tree.SelectedNode = View.rootNode.Nodes[1];
 		Run("menuActionNewChildFileFrame_Click", "Open", file);
+		File.WriteAllText(xdx, XDX20FileParserTests.Xdx.Replace("type=\"POINT\"", "type=\"SPOT\" direction=\"-0.5 0.6123724 0.6123724\""));
 		Run("menuActionNewChildFileFrame_Click", "Open", xdx);
+		// The renamed spot light keeps its own direction, and its panel opens.
+		TreeNode sun1 = View.rootNode.Nodes[1].Nodes[1].Nodes[0].Nodes[1];
+		XmlLightNode light = ((GEMLight)sun1.Tag).baseLight;
+		Assert.Equal("sun1", light.lightId);
+		Assert.Equal(new[] { -0.5f, 0.6124f, 0.6124f }, new[] { light.vDirection.X, light.vDirection.Y, light.vDirection.Z }.Select(f => (float)Math.Round(f, 4)));
+		tree.SelectedNode = sun1;
 		// Names the scene has already are numbered.
 		Assert.Equal("Root(Default,Default(Root(Default1,Default1,small(box(box0(box1(red)),sun))),small(box1(box01(box11(red)),sun1))))",
 			Names(View.rootNode));

@@ -223,7 +223,13 @@ public class PanelJobsTests
 		GEMMesh gem = (GEMMesh)mesh.Tag;
 		Assert.Equal(new[] { "12", "24", "36" }, new[] { "textBoxFaceCount", "textBoxVertexCount", "textBoxIndexCount" }.Select(b => Find<TextBox>(Info, b).Text));
 		Find<Button>(Info, "buttonCalcBasisSpace").PerformClick();
-		Assert.Equal(32 + 36, ((VertexBufferData)gem.baseMesh.vertexBuffers["vb"]).stride);
+		VertexBufferData vb = (VertexBufferData)gem.baseMesh.vertexBuffers["vb"];
+		Assert.Equal(32 + 36, vb.stride);
+		// The first face's u runs along +Y and v along +Z: the Tangent slot holds +Y.
+		Microsoft.DirectX.Direct3D.GraphicsStream data = vb.vertexBuffer.Lock(0, 0, Microsoft.DirectX.Direct3D.LockFlags.NoSystemLock);
+		data.Seek(32, SeekOrigin.Begin);
+		Assert.Equal(new[] { 0f, 1f, 0f, 0f, 0f, 1f }, Enumerable.Range(0, 6).Select(i => (float)Math.Round((float)data.Read(typeof(float)), 4)));
+		vb.vertexBuffer.Unlock();
 		Assert.True(gem.tangentsRequested && gem.binormalsRequested);
 
 		Find<ComboBox>(Info, "comboBoxMeshType").SelectedIndex = 1;
@@ -267,6 +273,15 @@ public class PanelJobsTests
 		Assert.Equal(0.5f, ((Parameter)material.materialParameters["cWind"]).vValue[0].Y);
 		Find<NumericUpDown>(Parameter("cSpecularExponent"), "numericUpDownScalar").Value = 32;
 		Assert.Equal(32f, ((Parameter)material.materialParameters["cSpecularExponent"]).fValue);
+		// With clamping on, each clamp limit edited on the reopened parameter keeps the other one.
+		Find<CheckBox>(Parameter("cSpecularExponent"), "checkBoxClamp").Checked = true;
+		Find<NumericUpDown>(Parameter("cSpecularExponent"), "numericUpDownMaxClamp").Value = 70;
+		Parameter("cWind");
+		Find<NumericUpDown>(Parameter("cSpecularExponent"), "numericUpDownMinClamp").Value = 5;
+		Assert.Equal(70f, ((Parameter)material.materialParameters["cSpecularExponent"]).MaxClamp);
+		Parameter("cWind");
+		Find<NumericUpDown>(Parameter("cSpecularExponent"), "numericUpDownMaxClamp").Value = 50;
+		Assert.Equal(5f, ((Parameter)material.materialParameters["cSpecularExponent"]).MinClamp);
 		Find<CheckBox>(Parameter("bTwoSided"), "checkBoxBoolean").Checked = true;
 		Assert.True(((Parameter)material.materialParameters["bTwoSided"]).bValue[0]);
 	}
