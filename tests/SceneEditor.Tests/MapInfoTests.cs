@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using SceneEditor.Proxy.Editor;
 using SceneEditor.Proxy.Editor.Utils;
 using Telnefen.SceneEditor.Logic;
@@ -38,6 +39,8 @@ public class MapInfoTests
         SoundStub sound = Make<SoundStub>(root, "rain", new Vector3(3, 0, 3));
         sound.m_volumeType = TriggerVolume.VolumeType.Sphere;
         sound.soundName = "rain.ogg";
+        Make<NpcStub>(root, "guard", Vector3.zero).setName("m_007");
+        Make<SpawnPoint>(root, "blank", Vector3.zero);
 
         string dir = Path.Combine(Path.GetTempPath(), "mapinfo_" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
@@ -79,6 +82,9 @@ public class MapInfoTests
         Assert.Equal("rain.ogg", s.soundName);
         Assert.Equal(TriggerVolume.VolumeType.Sphere, s.m_volumeType);
         Assert.Equal(0.5f, s.sizeValue);
+        // Zero padding is trimmed from stub names, and a blank name drops its record.
+        Assert.Equal("m_007", body.mapNpcStubs.Single().m_name);
+        Assert.Empty(body.mapSpawnPoints);
         Directory.Delete(dir, true);
     }
 

@@ -98,9 +98,14 @@ public class SceneEditorJobsTests : IDisposable
     }
 
     [Fact]
-    public void Load_WithoutMapInfoFile_LogsAndBuildsNothing()
+    public void Load_WithoutMapInfoFile_OrACutOffOne_LogsAndBuildsNothing()
     {
         Assert.Contains("No map info file to load", Run("click:Load"));
+        Assert.Equal(0, SceneEditorSystem.instance.ServerRoot.transform.childCount);
+        Run("click:BoxTrigger", "click:WayPoint", "click:Export");
+        byte[] data = File.ReadAllBytes(File_(MapInfo + "map1_MapInfo.bytes"));
+        File.WriteAllBytes(File_(MapInfo + "map1_MapInfo.bytes"), data.Take(data.Length - 8).ToArray());
+        Assert.Contains("Bad map info file", Run("gui", "click:Load"));
         Assert.Equal(0, SceneEditorSystem.instance.ServerRoot.transform.childCount);
     }
 

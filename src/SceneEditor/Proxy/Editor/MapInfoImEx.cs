@@ -145,7 +145,7 @@ namespace SceneEditor.Proxy.Editor
 
             m_direction = quat.y;
 
-            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32));
+            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32)).Trim(new char[1]);
             m_id = r.ReadInt32();
 
             return !string.IsNullOrEmpty(m_name);
@@ -162,7 +162,7 @@ namespace SceneEditor.Proxy.Editor
 
             m_direction = quat.y;
 
-            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32));
+            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32)).Trim(new char[1]);
             m_id = r.ReadInt32();
 
             return !string.IsNullOrEmpty(m_name);
@@ -179,7 +179,7 @@ namespace SceneEditor.Proxy.Editor
 
             m_direction = quat.y;
 
-            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32));
+            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32)).Trim(new char[1]);
             m_id = r.ReadInt32();
 
             return !string.IsNullOrEmpty(m_name);
@@ -223,7 +223,7 @@ namespace SceneEditor.Proxy.Editor
 
             m_direction = quat.y;
 
-            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32));
+            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32)).Trim(new char[1]);
             m_id = r.ReadInt32();
 
             return !string.IsNullOrEmpty(m_name);
@@ -240,7 +240,7 @@ namespace SceneEditor.Proxy.Editor
 
             m_direction = quat.y;
 
-            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32));
+            m_name = System.Text.Encoding.UTF8.GetString(r.ReadBytes(32)).Trim(new char[1]);
             m_id = r.ReadInt32();
 
             return !string.IsNullOrEmpty(m_name);
@@ -827,7 +827,8 @@ namespace SceneEditor.Proxy.Editor
             }
             catch (IOException e)
             {
-                Debug.LogFormat("Save MapInfo data failed! ", e);
+                Debug.LogFormat("Save MapInfo data failed! {0}", e);
+                return false;
             }
 
             return true;
